@@ -1281,7 +1281,7 @@ public class CalendarManager : MonoBehaviour
                 eventDate = parsedDate.DayOfWeek.ToString() + ", " + parsedDate.ToShortDateString();
             }
 
-            if (AccountManager.userData.language == Language.German)
+            if (AccountManager.userData.language == AccountManager.Languages.deutsch)
             {
                 eventDate = eventDate.Replace("Monday", "Montag");
                 eventDate = eventDate.Replace("Tuesday", "Dienstag");
