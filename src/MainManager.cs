@@ -72,6 +72,10 @@ public class MainManager : MonoBehaviour
     public LanguageManager lanManager;
     public AppearanceManager appearanceManager;
 
+    [Header("Updates")]
+    public string updateVersionUrl = "https://raw.githubusercontent.com/FenmeTra/SchoolApp/Data/version.txt";
+    public string updateArchiveUrl = "https://github.com/FenmeTra/SchoolApp/archive/refs/heads/Data.zip";
+
     private void Awake()
     {
         //Setting windows acitve at the start
@@ -240,7 +244,7 @@ public class MainManager : MonoBehaviour
                 using (WebClient client = new())
                 {
                     //Version Übeprüfung runtergeladen
-                    string latestVersion = await client.DownloadStringTaskAsync("https://raw.githubusercontent.com/FenmeTra/SchoolApp/Data/version.txt");
+                    string latestVersion = await client.DownloadStringTaskAsync(updateVersionUrl);
 
                     string[] currentversion = (Application.version).Split(Convert.ToChar("."));
                     string[] externalVersion = latestVersion.Split(Convert.ToChar("."));
@@ -258,7 +262,7 @@ public class MainManager : MonoBehaviour
                             string copyPath = Environment.GetFolderPath(Environment.SpecialFolder.Desktop) + "\\SchoolAppBuild-" + latestVersion + "-folder";
 
                             //Wenn eine Version vorhanden ist, dann die Version runterladen
-                            await client.DownloadFileTaskAsync("https://github.com/FenmeTra/SchoolApp/archive/refs/heads/Data.zip", downloadPath);
+                            await client.DownloadFileTaskAsync(updateArchiveUrl, downloadPath);
 
                             //Auspacken
                             ZipFile.ExtractToDirectory(downloadPath, copyPath);

@@ -105,6 +105,8 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
+        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
+        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public bool TryGetComponent<T>(out T component)
         {
@@ -254,6 +256,12 @@ namespace UnityEngine
         internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly FrameContext context = new FrameContext();
         private static DateTime lastWork;
+
+        public static void Clear()
+        {
+            roots.Clear();
+            coroutines.Clear();
+        }
 
         public static IEnumerable<MonoBehaviour> Behaviours()
         {
