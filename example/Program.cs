@@ -127,8 +127,8 @@ public static class Program
             if (c is Toggle g) line += g.isOn ? " (on)" : " (off)";
             if (c is Slider s) line += " = " + s.value;
             if (c is TMP_Dropdown d) line += " = " + d.value + (d.value >= 0 && d.value < d.options.Count ? " " + d.options[d.value].text : "");
-            if (c is Selectable b && (!b.enabled || !b.interactable)) line += " (disabled)";
-            if (c is Image i && go.name == "img" && i.enabled) line += " (marked)";
+            if ((c is Behaviour b && !b.enabled) || (c is Selectable s2 && !s2.interactable)) line += " (disabled)";
+            if (c is Image colored && !colored.color.Equals(Color.white)) line += " " + colored.color;
         }
         Console.WriteLine(line);
         foreach (Transform child in go.transform)

@@ -42,13 +42,12 @@ public class Scene
         "Group_Description: txt_Description",
         "Group_Created: txt_Creator txt_Created",
         "calendar_NewEventScreen: eventModifificationScreenContent",
-        "eventModifificationScreenContent: IF_Summary IF_Description IF_Date_* IF_Time_* IF_DiscordLink_* toggle_HasTime toggle_UseCustomTitle toggle_LinkDiscord txt_Error txt_btSaveCreateEvent txt_title",
+        "eventModifificationScreenContent: IF_Summary IF_Description IF_Date_* IF_Time_* IF_DiscordLink_* toggle_HasTime toggle_UseCustomTitle toggle_LinkDiscord CalendarManager.txt_Error txt_btSaveCreateEvent txt_title",
         "calendar_EventSubjectScreen: eventModifificationScreenSubjectContent",
         "calendar_EventTypeScreen: eventModifificationScreenTypeContent",
         "settingsScreen: subScreen0 subScreen1 subScreen2 subScreen3",
-        "subScreen0: switch_Fullscreen switch_Autostart",
+        "subScreen0: bt_light bt_dark SettingsManager.bt_deutsch SettingsManager.bt_english switch_Fullscreen switch_Autostart",
         "subScreen1: IF_Username IF_Username_Placeholder txt_username_description",
-        "subScreen2: bt_light bt_dark SettingsManager.bt_deutsch SettingsManager.bt_english",
         "subScreen3: IF_Password IF_Klasse IF_Klasse_Placeholder txt_permissions_* image_Basic image_School image_Class Image_btSavePerms",
         "calculationScreen: mainScreen dreieckScreen kreisScreen unitConverterScreen calculatorScreen",
         "dreieckScreen: IF_Dreieck_* toggleDreieck_* toggleGroupDreieck_Hypothenuse",
@@ -107,8 +106,8 @@ public class Scene
         Layouts();
         Listeners();
         // Screens, pop-ups and loading marks start hidden, as the scene file keeps them.
-        foreach (GameObject go in objects.Values.Concat(settings.subScreens))
-            if (go.name.EndsWith("Screen", StringComparison.OrdinalIgnoreCase) || go.name.StartsWith("screen_") || go.name.Contains("_Loading") || go.name == "txt_loading")
+        foreach (GameObject go in objects.Values)
+            if (go.name.EndsWith("Screen") || go.name.StartsWith("screen_") || go.name.Contains("_Loading") || go.name == "txt_loading")
                 go.SetActive(false);
     }
 

@@ -351,6 +351,7 @@ public class SettingsManager : MonoBehaviour
         if(tempSelectedPermissions != AccountManager.userData.permissionState)
         {
             Image_btSavePerms.color = new Color(0, 1, 0, Image_btSavePerms.color.a);
+            txt_Success.text = LanguageManager.SetText("Berechtigungen gespeichert", "Permissions saved");
             txt_Success.enabled = true;
         }
         
