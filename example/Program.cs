@@ -46,6 +46,7 @@ public static class Program
         string server = Environment.GetEnvironmentVariable("SERVER_URL") ?? "http://127.0.0.1:8000";
         scene.Get<MainManager>().updateVersionUrl = Environment.GetEnvironmentVariable("UPDATE_VERSION_URL") ?? server + "/version.txt";
         scene.Get<MainManager>().updateArchiveUrl = Environment.GetEnvironmentVariable("UPDATE_ARCHIVE_URL") ?? server + "/Data.zip";
+        scene.Get<VertretungsplanManager>().vertretungsplanUrl = Environment.GetEnvironmentVariable("VERTRETUNGSPLAN_URL") ?? server + "/fileadmin/Vertretungsplan/";
     }
 
     static void Execute(string line)

@@ -23,7 +23,7 @@ public class VertretungsplanManager : MonoBehaviour
 {
     /// <summary>
     /// morgen stands for tomorrow. Any other name is turned into its day code from its first two
-    /// letters, so dienstag gives di.
+    /// letters with the first one capitalised, so dienstag gives Di.
     /// </summary>
     public enum Wochentage
     {
@@ -52,6 +52,11 @@ public class VertretungsplanManager : MonoBehaviour
 
     public VerticalLayoutGroup scrollviewLayoutGroupPrefab_vertretungsplan;
     public ScrollRect ScrollView_Vertretungsplan;
+
+    /// <summary>
+    /// Address of the folder with the school's plan files; the school fills it in.
+    /// </summary>
+    public string vertretungsplanUrl = "https://school.example/fileadmin/Vertretungsplan/";
 
     /// <summary>
     /// Static so that SettingsManager can clear it; it is set only after a complete parse.
@@ -127,7 +132,7 @@ public class VertretungsplanManager : MonoBehaviour
 
         if (wochentag != Wochentage.morgen) //take the selected day
         {
-            wochentag_xml = wochentag.ToString().Remove(2);
+            wochentag_xml = char.ToUpper(wochentag.ToString()[0]) + wochentag.ToString().Substring(1, 1);
         }
         else //or tomorrow
         {
@@ -142,7 +147,7 @@ public class VertretungsplanManager : MonoBehaviour
             wochentag_xml = "Mo";
         }
 
-        string url = "https://school.example/fileadmin/Vertretungsplan/p" + wochentag_xml + ".xml";
+        string url = vertretungsplanUrl + "p" + wochentag_xml + ".xml";
         // Download target on disk; it is deleted as soon as the XML has been loaded into memory.
         string path = Application.dataPath + "Vertretungsplan.xml";
 
@@ -339,7 +344,7 @@ public class VertretungsplanManager : MonoBehaviour
 
         if (wochentag != Wochentage.morgen) //take the selected day
         {
-            wochentag_pdf = wochentag.ToString().Remove(2);
+            wochentag_pdf = char.ToUpper(wochentag.ToString()[0]) + wochentag.ToString().Substring(1, 1);
         }
         else //or tomorrow
         {
@@ -351,6 +356,6 @@ public class VertretungsplanManager : MonoBehaviour
             wochentag_pdf = "Mo";
         }
 
-        System.Diagnostics.Process.Start("https://school.example/fileadmin/Vertretungsplan/p" + wochentag_pdf + ".xml");
+        System.Diagnostics.Process.Start(vertretungsplanUrl + "p" + wochentag_pdf + ".xml");
     }
 }
