@@ -125,7 +125,7 @@ public class Scene
     GameObject Object(string name, string parentName, GameObject parent = null)
     {
         if (aliases.TryGetValue(name, out string alias)) name = alias;
-        if (parent == null && objects.TryGetValue(name, out GameObject existing)) return existing;
+        if (objects.TryGetValue(name, out GameObject existing) && (parent == null || existing.transform.parent == parent.transform)) return existing;
         parentName = parents.TryGetValue(name, out string p) ? p : prefixes.Where(name.StartsWith).Select(x => parents[x]).FirstOrDefault() ?? parentName;
         var created = new GameObject(name);
         if (parent == null && parentName != null) parent = Object(parentName, "Canvas");

@@ -422,12 +422,12 @@ public class CalendarManager : MonoBehaviour
             SetEventDone(ev.id);
         });
 
-        StartCoroutine(Refresh(InformationScreen.GetComponentInChildren<VerticalLayoutGroup>()));
-        StartCoroutine(Refresh(InformationScreen.GetComponentInChildren<VerticalLayoutGroup>()));
-        StartCoroutine(Refresh(InformationScreen.GetComponentInChildren<VerticalLayoutGroup>()));
-        StartCoroutine(Refresh(InformationScreen.GetComponentInChildren<VerticalLayoutGroup>()));
-
         InformationScreen.SetActive(true);
+
+        StartCoroutine(Refresh(InformationScreen.GetComponentInChildren<VerticalLayoutGroup>()));
+        StartCoroutine(Refresh(InformationScreen.GetComponentInChildren<VerticalLayoutGroup>()));
+        StartCoroutine(Refresh(InformationScreen.GetComponentInChildren<VerticalLayoutGroup>()));
+        StartCoroutine(Refresh(InformationScreen.GetComponentInChildren<VerticalLayoutGroup>()));
     }
 
     public void SetEventDone(string id)

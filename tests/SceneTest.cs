@@ -25,6 +25,7 @@ public abstract class SceneTest
         AppearanceManager.selectedAppearanceMode = AccountManager.AppearanceMode.light;
         VertretungsplanManager.vertretungsplanIsLoaded = false;
         CalendarManager.lastRefresh = default;
+        CalendarManager.currentEvents = null;
     }
 
     protected void WriteUserData(object values)

@@ -53,12 +53,13 @@ namespace Google.Apis.Calendar.v3
 
         private static Event CopyFields(Event from, Event to)
         {
+            // The server leaves out empty texts.
             to.Summary = from.Summary;
-            to.Description = from.Description;
+            to.Description = from.Description == "" ? null : from.Description;
             to.Start = from.Start;
             to.End = from.End;
             to.ColorId = from.ColorId;
-            to.Location = from.Location;
+            to.Location = from.Location == "" ? null : from.Location;
             return to;
         }
 
