@@ -14,7 +14,6 @@ public class Calculator
         term = term.ToLower().Replace("pi", Mathf.PI.ToString()).Replace("e", Math.E.ToString()).Replace("ans", Ans.s).Replace("π", Mathf.PI.ToString());
         term = ToPoint(term);
         term = term.Replace(";", ",");
-        term = term.Replace("*", "+");
 
         try
         {
