@@ -207,6 +207,7 @@ public class CalculationManager : MonoBehaviour
         {
             r = GetValue(IF_Kreis_Radius).f,
             d = GetValue(IF_Kreis_Durchmesser).f,
+            u = GetValue(IF_Kreis_Umfang).f,
             A = GetValue(IF_Kreis_Flaecheninhalt).f,
             balpha = GetValue(IF_Kreis_Kreisbogen).f,
             Aalpha = GetValue(IF_Kreis_Kreisausschnitt).f,
