@@ -77,6 +77,7 @@ internal class Belegplan
     {
         leistungskurs_1 = lk1;
         leistungskurs_2 = lk2;
+        this.musik_kunst = musik_kunst;
 
         is_info = info;
         is_grw = grw;

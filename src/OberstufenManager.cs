@@ -101,12 +101,12 @@ public class OberstufenManager : MonoBehaviour
     {
         lk2 = i;
 
-        if (lk2 == 2)
+        if (lk2 == 0)
         {
             bt_physik_astro.interactable = false;
         }
 
-        if (lk2 == 3)
+        if (lk2 == 1)
         {
             bt_bio_astro.interactable = false;
         }
@@ -237,12 +237,12 @@ public class OberstufenManager : MonoBehaviour
                     bt_bio_astro.interactable = false;
                     bt_chemie_astro.interactable = false;
 
-                    if (lk2 != 2)
+                    if (lk2 != 0)
                     {
                         is_physik_as_gk = true;
                     }
 
-                    if (lk2 != 3)
+                    if (lk2 != 1)
                     {
                         is_bio_as_gk = true;
                     }
@@ -469,6 +469,7 @@ public class OberstufenManager : MonoBehaviour
                     if (!is_geo)
                     {
                         SelectButton(bt_geo_sprachen, true);
+                        SelectButton(bt_grw_sprachen, false);
                         if (bt_grw_sprachen.interactable)
                         {
                             is_grw = true;
@@ -489,6 +490,7 @@ public class OberstufenManager : MonoBehaviour
                     if (!is_grw)
                     {
                         SelectButton(bt_grw_sprachen, true);
+                        SelectButton(bt_geo_sprachen, false);
                         if (bt_geo_sprachen.interactable)
                         {
                             is_geo = true;
