@@ -101,7 +101,7 @@ public class Scene
             Object(name, null).AddComponent<Animator>();
 
         foreach (var field in typeof(OberstufenManager).GetFields().Where(f => f.FieldType == typeof(Button)))
-            Object("img", null, ((Button)field.GetValue(Get<OberstufenManager>())).gameObject).AddComponent<Image>().enabled = false;
+            Object("img", null, ((Button)field.GetValue(Get<OberstufenManager>())).gameObject).AddComponent<Image>().enabled = field.Name == "bt_musik" || field.Name == "bt_kunst";
 
         Layouts();
         Listeners();
