@@ -126,7 +126,7 @@ public class Scene
     {
         if (aliases.TryGetValue(name, out string alias)) name = alias;
         if (objects.TryGetValue(name, out GameObject existing) && (parent == null || existing.transform.parent == parent.transform)) return existing;
-        parentName = parents.TryGetValue(name, out string p) ? p : prefixes.Where(name.StartsWith).Select(x => parents[x]).FirstOrDefault() ?? parentName;
+        parentName = Parent(name, parentName);
         var created = new GameObject(name);
         if (parent == null && parentName != null) parent = Object(parentName, "Canvas");
         if (parent != null) created.transform.SetParent(parent.transform);

@@ -72,8 +72,6 @@ namespace UnityEngine
         internal readonly List<Component> components = new List<Component>();
         private bool active = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -172,9 +170,6 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform>();
         public Transform parent { get; internal set; }
         public Vector3 position { get; set; }
-        public int childCount { get { return children.Count; } }
-
-        public Transform GetChild(int index) { return children[index]; }
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)
         {
@@ -193,7 +188,6 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         public bool enabled { get; set; } = true;
-        public bool isActiveAndEnabled { get { return enabled && gameObject.activeInHierarchy; } }
     }
 
     public class MonoBehaviour : Behaviour

@@ -98,8 +98,6 @@ namespace UnityEngine
 
         public static Color black { get { return new Color(0, 0, 0); } }
         public static Color white { get { return new Color(1, 1, 1); } }
-        public static Color red { get { return new Color(1, 0, 0); } }
-        public static Color green { get { return new Color(0, 1, 0); } }
 
         public override string ToString() { return $"RGBA({r:0.###}, {g:0.###}, {b:0.###}, {a:0.###})"; }
     }
