@@ -124,7 +124,7 @@ public static class Program
         foreach (Component c in go.GetComponents<Component>())
         {
             if (c is TMP_Text t && t.text.Length > 0) line += " \"" + t.text.Replace("\n", "\\n") + "\"";
-            if (c is TMP_InputField f) line += " [" + f.text + "]" + (f.interactable ? "" : " locked");
+            if (c is TMP_InputField f) line += " [" + f.text + "]";
             if (c is Toggle g) line += g.isOn ? " (on)" : " (off)";
             if (c is Slider s) line += " = " + s.value;
             if (c is TMP_Dropdown d) line += " = " + d.value + (d.value >= 0 && d.value < d.options.Count ? " " + d.options[d.value].text : "");
