@@ -664,11 +664,9 @@ public class CalculationManager : MonoBehaviour
             {
                 return;
             }
-            IF_CalculatorInput.text = IF_CalculatorInput.text.Remove(IF_CalculatorInput.caretPosition - 1, 1);
-            if (IF_CalculatorInput.caretPosition < IF_CalculatorInput.text.Length)
-            {
-                IF_CalculatorInput.caretPosition = IF_CalculatorInput.caretPosition - 1;
-            }
+            int caret = IF_CalculatorInput.caretPosition;
+            IF_CalculatorInput.text = IF_CalculatorInput.text.Remove(caret - 1, 1);
+            IF_CalculatorInput.caretPosition = caret - 1;
             print(IF_CalculatorInput.caretPosition.ToString() + " " + IF_CalculatorInput.text.Length.ToString());
         }
         else

@@ -1,5 +1,6 @@
 using NCalc;
 using System;
+using System.Text.RegularExpressions;
 using UnityEngine;
 
 public class Calculator
@@ -11,7 +12,8 @@ public class Calculator
         {
             return new Result(0);
         }
-        term = term.ToLower().Replace("pi", Mathf.PI.ToString()).Replace("e", Math.E.ToString()).Replace("ans", Ans.s).Replace("π", Mathf.PI.ToString());
+        term = Regex.Replace(term.ToLower().Replace("pi", Mathf.PI.ToString()), @"\be\b", Math.E.ToString()).Replace("ans", Ans.s);
+        term = Regex.Replace(term, @"(\d)π", "$1*π").Replace("π", Mathf.PI.ToString());
         term = ToPoint(term);
         term = term.Replace(";", ",");
 
@@ -22,42 +24,42 @@ public class Calculator
             e.EvaluateFunction += delegate (string name, FunctionArgs args)
             {
                 if (Contains(name, "sin"))
-                    args.Result = Sin(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).s;
+                    args.Result = Sin(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).d;
                 if (Contains(name, "asin"))
-                    args.Result = Asin(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).s;
+                    args.Result = Asin(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).d;
                 if (Contains(name, "cos"))
-                    args.Result = Cos(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).s;
+                    args.Result = Cos(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).d;
                 if (Contains(name, "acos"))
-                    args.Result = Acos(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).s;
+                    args.Result = Acos(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).d;
                 if (Contains(name, "tan"))
-                    args.Result = Tan(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).s;
+                    args.Result = Tan(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).d;
                 if (Contains(name, "atan"))
-                    args.Result = Atan(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).s;
+                    args.Result = Atan(new Result(args.Parameters[0].Evaluate()).f, Calculator.modeRadian).d;
                 if (Contains(name, "sqrt", "rt", "wurzel", "squareroot", "root", "√"))
                 {
                     if (args.Parameters.Length == 1)
-                        args.Result = Sqrt(new Result(args.Parameters[0].Evaluate()).f).s;
+                        args.Result = Sqrt(new Result(args.Parameters[0].Evaluate()).f).d;
                     else
-                        args.Result = Pow(new Result(args.Parameters[0].Evaluate()).f, 1 / new Result(args.Parameters[1].Evaluate()).f).s;
+                        args.Result = Pow(new Result(args.Parameters[0].Evaluate()).f, 1 / new Result(args.Parameters[1].Evaluate()).f).d;
                 }
                 if (Contains(name, "sq", "square", "quad", "quadtrat", "^"))
-                    args.Result = Sq(new Result(args.Parameters[0].Evaluate()).f).s;
+                    args.Result = Sq(new Result(args.Parameters[0].Evaluate()).f).d;
                 if (Contains(name, "pow"))
-                    args.Result = Pow(new Result(args.Parameters[0].Evaluate()).f, new Result(args.Parameters[1].Evaluate()).f).s;
+                    args.Result = Pow(new Result(args.Parameters[0].Evaluate()).f, new Result(args.Parameters[1].Evaluate()).f).d;
                 if (Contains(name, "log"))
-                    args.Result = Log(new Result(args.Parameters[0].Evaluate()).f, new Result(args.Parameters[1].Evaluate()).f).s;
+                    args.Result = Log(new Result(args.Parameters[0].Evaluate()).f, new Result(args.Parameters[1].Evaluate()).f).d;
                 if (Contains(name, "round", "≈"))
-                    args.Result = Round(new Result(args.Parameters[0].Evaluate()).f, new Result(args.Parameters[1].Evaluate()).i).s;
+                    args.Result = Round(new Result(args.Parameters[0].Evaluate()).f, new Result(args.Parameters[1].Evaluate()).i).d;
                 if (Contains(name, "abs", "absolute"))
-                    args.Result = Abs(new Result(args.Parameters[0].Evaluate()).f).s;
+                    args.Result = Abs(new Result(args.Parameters[0].Evaluate()).f).d;
                 if (Contains(name, "rand", "random", "rnd", "rndm", "zufall"))
-                    args.Result = Random(new Result(args.Parameters[1].Evaluate()).i, new Result(args.Parameters[0].Evaluate()).i).s;
+                    args.Result = Random(new Result(args.Parameters[1].Evaluate()).i, new Result(args.Parameters[0].Evaluate()).i).d;
                 if (Contains(name, "fac", "factorial"))
-                    args.Result = Factorial(new Result(args.Parameters[0].Evaluate()).i).s;
+                    args.Result = Factorial(new Result(args.Parameters[0].Evaluate()).i).d;
                 if (Contains(name, "ncr", "comb", "combination"))
-                    args.Result = Combination(new Result(args.Parameters[0].Evaluate()).i, new Result(args.Parameters[1].Evaluate()).i).s;
+                    args.Result = Combination(new Result(args.Parameters[0].Evaluate()).i, new Result(args.Parameters[1].Evaluate()).i).d;
                 if (Contains(name, "npr", "perm", "permutation"))
-                    args.Result = Permutation(new Result(args.Parameters[0].Evaluate()).i, new Result(args.Parameters[1].Evaluate()).i).s;
+                    args.Result = Permutation(new Result(args.Parameters[0].Evaluate()).i, new Result(args.Parameters[1].Evaluate()).i).d;
                 Debug.Log("Result: "+args.Result);
             };
             return new Result(e.Evaluate());

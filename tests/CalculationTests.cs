@@ -31,6 +31,23 @@ public class CalculationTests : SceneTest
         Assert.Equal("6", calc.txt_CalculatorResult.text);
         input.Type("sqrt(16)");
         Assert.Equal("4", calc.txt_CalculatorResult.text);
+        // function results are numbers, only a lone "e" is Euler's number
+        var results = new Dictionary<string, string> { ["sqrt(16)+1"] = "5", ["sin(30)+sin(30)"] = "1", ["wurzel(16)"] = "4",
+            ["square(3)"] = "9", ["perm(5;2)"] = "20", ["1e3"] = "1000", ["e"] = "2.718282" };
+        foreach (var term in results.Keys)
+        {
+            input.Type(term);
+            Assert.Equal(results[term], calc.txt_CalculatorResult.text);
+        }
+        input.Type("1/100000");
+        calc.Calculator_OnEquals();
+        calc.InsertExpression("*2");
+        Assert.Equal("2E-05", calc.txt_CalculatorResult.text);
+        input.Type("pi*2");
+        Assert.Equal("2π", calc.txt_CalculatorResult.text);
+        calc.Calculator_OnEquals();
+        calc.InsertExpression("+1");
+        Assert.Equal("7.283186", calc.txt_CalculatorResult.text);
         input.Type("sin(30)");
         Assert.Equal("0.5", calc.txt_CalculatorResult.text);
 
@@ -66,6 +83,11 @@ public class CalculationTests : SceneTest
         calc.CalculatorInputMove(false);
         calc.InsertExpression("backspace");
         Assert.Equal("17", input.text);
+        input.Type("456");
+        calc.CalculatorInputMove(true);
+        calc.InsertExpression("backspace");
+        calc.InsertExpression("9");
+        Assert.Equal("496", input.text);
 
         input.Type("2*3");
         calc.Calculator_OnEquals();
