@@ -65,6 +65,11 @@ public class SettingsManager : MonoBehaviour
     private AccountManager.PermissionState tempSelectedPermissions;
 
     /// <summary>
+    /// The WaitForEnter coroutine that waits for Return; only one runs at a time.
+    /// </summary>
+    private Coroutine waitForEnter;
+
+    /// <summary>
     /// Activates only the panel whose index matches and deactivates all others; an index outside
     /// the array leaves every panel hidden.
     /// </summary>
@@ -81,14 +86,14 @@ public class SettingsManager : MonoBehaviour
                 subScreens[i].SetActive(false);
             }
         }
-        // Sub-screen 3 starts WaitForEnter, so pressing Return submits the permissions form.
+        // Sub-screen 3 starts WaitForEnter, so pressing Return submits the permissions form; any other sub-screen stops it.
+        if (waitForEnter != null)
+        {
+            StopCoroutine(waitForEnter);
+        }
         if(index == 3)
         {
-            StartCoroutine(WaitForEnter());
-        }
-        else
-        {
-            StopCoroutine(WaitForEnter());
+            waitForEnter = StartCoroutine(WaitForEnter());
         }
     }
 
@@ -319,7 +324,11 @@ public class SettingsManager : MonoBehaviour
     /// </summary>
     public void SavePermissionsState()
     {
-        StartCoroutine(WaitForEnter());
+        if (waitForEnter != null)
+        {
+            StopCoroutine(waitForEnter);
+        }
+        waitForEnter = StartCoroutine(WaitForEnter());
         txt_Error.text = LanguageManager.SetText(string.Empty, string.Empty);
         txt_Success.enabled = false;
 

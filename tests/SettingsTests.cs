@@ -109,17 +109,24 @@ public class SettingsTests : SceneTest
         main.LoadSettings();
         Assert.True(main.bt_vertretungsplan.enabled && !main.bt_schoolcalendar.enabled);
 
-        // Return submits the form while sub-screen 3 is open.
+        // One Return submits the form once while sub-screen 3 is open, also when it was opened again.
+        settings.OpenSubScreen(1);
+        settings.OpenSubScreen(3);
         settings.SetPermissionsState(2);
         settings.IF_Password.Type(AccountManager.permissionClassPassword);
         Input.Press(KeyCode.Return);
         Engine.Frame();
         Assert.Equal(AccountManager.PermissionState.klasse, AccountManager.UserData.Get().permissionState);
+        Assert.True(settings.txt_Success.enabled);
         main.LoadSettings();
         Assert.True(main.bt_schoolcalendar.enabled);
 
         settings.SetPermissionsState(0);
         Assert.False(settings.IF_Password.gameObject.activeSelf);
+        settings.OpenSubScreen(1);
+        Input.Press(KeyCode.Return);
+        Engine.Frame();
+        Assert.Equal(AccountManager.PermissionState.klasse, AccountManager.UserData.Get().permissionState);
         settings.SavePermissionsState();
         Assert.Equal(AccountManager.PermissionState.basic, AccountManager.UserData.Get().permissionState);
     }

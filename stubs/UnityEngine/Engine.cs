@@ -199,10 +199,9 @@ namespace UnityEngine
             return coroutine;
         }
 
-        // Stops only the coroutine that runs this same IEnumerator instance.
-        public void StopCoroutine(IEnumerator routine)
+        public void StopCoroutine(Coroutine routine)
         {
-            Engine.coroutines.RemoveAll(c => c.routine == routine);
+            Engine.coroutines.Remove(routine);
         }
 
         public static void print(object message) { Debug.Log(message); }
