@@ -72,7 +72,7 @@ internal class Belegplan
     public Fremdsprache bisherige_fremdsprache { get; set; }
     public Profil profil { get; set; }
 
-    public Belegplan(LK1 lk1, LK2 lk2, int musik_kunst, bool info, bool grw, bool geo, bool astro, bool physik_as_gk,
+    public Belegplan(LK1 lk1, LK2 lk2, int musik_kunst, bool info, bool grw, bool geo, bool astro, bool chemie, bool physik_as_gk,
         bool bio_as_gk, bool fremdsprache, int bisherige_fremdsprache_int, int profil_int)
     {
         leistungskurs_1 = lk1;
@@ -83,6 +83,7 @@ internal class Belegplan
         is_grw = grw;
         is_geo = geo;
         is_astro = astro;
+        is_chemie = chemie;
         is_physik_as_gk = physik_as_gk;
         is_bio_as_gk = bio_as_gk;
         is_fremdsprache = fremdsprache;

@@ -608,7 +608,7 @@ public class OberstufenManager : MonoBehaviour
         }
 
         var belegplan = new Belegplan((Belegplan.LK1) lk1, (Belegplan.LK2) lk2, musik_kunst, is_info, is_grw, is_geo,
-            is_astro, is_physik_as_gk, is_bio_as_gk, is_fremdsprache, bisherige_fremdsprache, profil);
+            is_astro, is_chemie, is_physik_as_gk, is_bio_as_gk, is_fremdsprache, bisherige_fremdsprache, profil);
         screen_schaubild_ende.SetActive(true);
     }
 

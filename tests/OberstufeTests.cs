@@ -43,12 +43,16 @@ public class OberstufeTests : SceneTest, IDisposable
         o.SetProfil(1);
         o.Set2Fremdsprache(2);
         string plan = Plan(o);
-        foreach (string line in new[] { "LK 1: mathe", "LK 2: englisch", "Musik: 2", "Profil: gewi", "2. Fremdsprache: latein" })
+        foreach (string line in new[] { "LK 1: mathe", "LK 2: englisch", "Musik: 2", "Profil: gewi", "2. Fremdsprache: latein", "Chemie: True" })
             Assert.Contains(line, plan);
         Assert.True(Shown("screen_schaubild_ende"));
         Assert.True(Marked(o.bt_mathe) && Marked(o.bt_english) && Marked(o.bt_fremdsprache) && Marked(o.bt_gewi) && Marked(o.bt_latein2));
         Assert.False(Marked(o.bt_deutsch) || Marked(o.bt_physik) || Marked(o.bt_bio) || Marked(o.bt_geschichte));
         Assert.False(Marked(o.bt_nawi) || Marked(o.bt_kuepro) || Marked(o.bt_franzoesisch2) || Marked(o.bt_russisch2));
+
+        o.SetGK(4);
+        o.SetErsatz(6);
+        Assert.Contains("Chemie: False", Plan(o));
     }
 
     [Theory]
