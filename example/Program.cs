@@ -127,6 +127,7 @@ public static class Program
             if (c is TMP_InputField f) line += " [" + f.text + "]";
             if (c is Toggle g) line += g.isOn ? " (on)" : " (off)";
             if (c is Slider s) line += " = " + s.value;
+            if (c is Animator a) foreach (var p in a.parameters) line += " " + p.Key + "=" + p.Value;
             if (c is TMP_Dropdown d) line += " = " + d.value + (d.value >= 0 && d.value < d.options.Count ? " " + d.options[d.value].text : "");
             if ((c is Behaviour b && !b.enabled) || (c is Selectable s2 && !s2.interactable)) line += " (disabled)";
             if (c is Image colored && !colored.color.Equals(Color.white)) line += " " + colored.color;

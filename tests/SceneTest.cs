@@ -6,6 +6,9 @@ using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
 using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Starts the scene as the host does, in a data folder of its own.
 public abstract class SceneTest

@@ -64,6 +64,8 @@ public class StartTests : SceneTest
         using (var server = new LocalServer())
         {
             Environment.SetEnvironmentVariable("SERVER_URL", server.url.TrimEnd('/'));
+            // The update downloads to the Desktop folder; under Mono XDG_DESKTOP_DIR sets it.
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Path.Combine(folder, "Desktop"));
             try
             {
                 server.files["/version.txt"] = "1.0.0";
@@ -82,7 +84,7 @@ public class StartTests : SceneTest
                 Assert.Equal("Installing Updates", scene.Get<MainManager>().txt_updateState.text);
                 Assert.False(Shown("autoUpdateScreen"));
             }
-            finally { Environment.SetEnvironmentVariable("SERVER_URL", null); }
+            finally { Environment.SetEnvironmentVariable("SERVER_URL", null); Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", null); }
         }
         Application.isEditor = false;
         Start();

@@ -5,16 +5,11 @@ using System.IO;
 using System.Threading;
 using System.Threading.Tasks;
 using Google.Apis.Util.Store;
-using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace Google.Apis.Auth.OAuth2
 {
-    public class ClientSecrets
-    {
-        public string ClientId { get; set; }
-        public string ClientSecret { get; set; }
-    }
+    public class ClientSecrets { }
 
     public class GoogleClientSecrets
     {
@@ -26,8 +21,7 @@ namespace Google.Apis.Auth.OAuth2
             var section = json["installed"] ?? json["web"];
             if (section == null)
                 throw new InvalidDataException("The client secrets hold neither an \"installed\" nor a \"web\" section.");
-            var secrets = new ClientSecrets { ClientId = (string)section["client_id"], ClientSecret = (string)section["client_secret"] };
-            return new GoogleClientSecrets { Secrets = secrets };
+            return new GoogleClientSecrets { Secrets = new ClientSecrets() };
         }
     }
 
@@ -43,12 +37,11 @@ namespace Google.Apis.Auth.OAuth2
         {
             string email = Environment.UserName + "@localhost";
             string folder = ((FileDataStore)dataStore).FolderPath;
-            string tokenFile = Path.Combine(folder, "token-" + user + ".json");
+            string tokenFile = Path.Combine(folder, "token-" + user);
             if (!File.Exists(tokenFile))
             {
                 Directory.CreateDirectory(folder);
-                var token = new { access_token = Guid.NewGuid().ToString("N"), client_id = clientSecrets.ClientId, scope = string.Join(" ", scopes), account = email, issued = DateTime.Now };
-                File.WriteAllText(tokenFile, JsonConvert.SerializeObject(token, Formatting.Indented));
+                File.WriteAllText(tokenFile, Guid.NewGuid().ToString("N"));
             }
             return Task.FromResult(new UserCredential { Email = email });
         }

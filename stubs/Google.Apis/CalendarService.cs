@@ -13,7 +13,7 @@ namespace Google.Apis.Calendar.v3
 {
     public class CalendarService : BaseClientService
     {
-        public static string ServerFolder { get; set; } = "CalendarServer";
+        public static string ServerFolder { get; } = "CalendarServer";
 
         public EventsResource Events { get; }
 
@@ -71,7 +71,7 @@ namespace Google.Apis.Calendar.v3
         {
             if (credential?.Email == null)
                 throw new UnauthorizedAccessException("401 Unauthorized: Login Required");
-            string file = Path.Combine(CalendarService.ServerFolder, string.Join("_", calendarId.Split(Path.GetInvalidFileNameChars())) + ".json");
+            string file = Path.Combine(CalendarService.ServerFolder, calendarId + ".json");
             var events = File.Exists(file) ? JsonConvert.DeserializeObject<List<Event>>(File.ReadAllText(file)) : new List<Event>();
             T result = action(events);
             if (save)

@@ -1,7 +1,4 @@
 // Stand-in for the client library's token store: the folder that holds the sign-in token.
-using System;
-using System.IO;
-
 namespace Google.Apis.Util.Store
 {
     public interface IDataStore { }
@@ -10,8 +7,7 @@ namespace Google.Apis.Util.Store
     {
         public string FolderPath { get; }
 
-        // fullPath: the folder as given (relative to the current directory); else under the user's application data
-        public FileDataStore(string folder, bool fullPath = false) =>
-            FolderPath = fullPath ? folder : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), folder);
+        // The folder as given, relative to the current directory (the caller passes fullPath true).
+        public FileDataStore(string folder, bool fullPath) => FolderPath = folder;
     }
 }

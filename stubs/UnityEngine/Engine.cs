@@ -158,7 +158,6 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public bool TryGetComponent<T>(out T component) { return gameObject.TryGetComponent(out component); }
         public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
 
@@ -212,7 +211,8 @@ namespace UnityEngine
 
     public class Animator : Behaviour
     {
-        private readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
+        // The parameters that were set, for a host to show.
+        public readonly Dictionary<string, bool> parameters = new Dictionary<string, bool>();
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) { return parameters.TryGetValue(name, out bool value) && value; }
         public void SetTrigger(string name) { parameters[name] = true; }

@@ -20,7 +20,6 @@ namespace UnityEngine.Events
     {
         private readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
-        public void RemoveAllListeners() { listeners.Clear(); }
         public void Invoke() { foreach (var listener in listeners.ToList()) listener(); }
     }
 
