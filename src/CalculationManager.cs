@@ -103,7 +103,7 @@ public class CalculationManager : MonoBehaviour
             foreach (var obj in gameobjectsHit)
             {
                 TMP_InputField inputField;
-                if (!obj.gameObject.TryGetComponent(out inputField)) return;
+                if (!obj.gameObject.TryGetComponent(out inputField)) continue;
                 if (Input.GetKeyDown(KeyCode.C))
                 {
                     Calculator.zwischenablage = new Result(inputField.text);
@@ -125,6 +125,7 @@ public class CalculationManager : MonoBehaviour
     public void CalculateAndShowDreieck()
     {
         MarkGivenValues("Dreieck", DreieckInputs());
+        errorInIF = false;
         Dreieck d = new Dreieck()
         {
             a = GetValue(IF_Dreieck_Seite_a).f,
@@ -203,6 +204,7 @@ public class CalculationManager : MonoBehaviour
     public void CalculateAndShowKreis()
     {
         MarkGivenValues("Kreis", KreisInputs());
+        errorInIF = false;
         var k = new Kreis()
         {
             r = GetValue(IF_Kreis_Radius).f,
@@ -272,12 +274,13 @@ public class CalculationManager : MonoBehaviour
         double Converter_InputVal = 0;
         if (isIFSelected(IF_Einheiten_links) && changedIF || forceConvert)
         {
+            errorInIF = false;
             if (IF_Einheiten_links.isFocused)
                 UnitConverterResult1 = GetValue(IF_Einheiten_links).d;
 
             Converter_InputVal = GetValue(IF_Einheiten_links).d;
 
-            if (Converter_InputVal == 0)
+            if (Converter_InputVal == 0 && !errorInIF)
             {
                 UnitConverterResult2 = 0;
                 IF_Einheiten_rechts.text = "0";
@@ -307,12 +310,13 @@ public class CalculationManager : MonoBehaviour
         }
         else if (isIFSelected(IF_Einheiten_rechts) && !changedIF)
         {
+            errorInIF = false;
             if (IF_Einheiten_rechts.isFocused)
                 UnitConverterResult2 = GetValue(IF_Einheiten_rechts).d;
 
             Converter_InputVal = GetValue(IF_Einheiten_rechts).d;
 
-            if (Converter_InputVal == 0)
+            if (Converter_InputVal == 0 && !errorInIF)
             {
                 UnitConverterResult1 = 0;
                 IF_Einheiten_links.text = "0";
@@ -337,7 +341,7 @@ public class CalculationManager : MonoBehaviour
 
             if (errorInIF)
             {
-                IF_Einheiten_rechts.text = e;
+                IF_Einheiten_links.text = e;
             }
         }
         InsertResultIntoIF();
@@ -406,10 +410,10 @@ public class CalculationManager : MonoBehaviour
     public void switchUnitTypeCategory(int drop_value)
     {
         current_unit_type_category = (UnitConverter.UnitCategories)drop_value;
-        ConvertUnits(true, true);
         drop_Einheit_links.value = 0;
         drop_Einheit_rechts.value = 1;
         setOptionsList(current_unit_type_category);
+        ConvertUnits(true, true);
     }
 
     public bool isIFSelected(TMP_InputField IF)
@@ -444,6 +448,9 @@ public class CalculationManager : MonoBehaviour
 
     private void InsertResultIntoIF()
     {
+        if (errorInIF)
+            return;
+
         if (!IF_Einheiten_links.isFocused)
             IF_Einheiten_links.text = Math.Round(UnitConverterResult1, digits).ToString();
 
@@ -491,7 +498,6 @@ public class CalculationManager : MonoBehaviour
 
     Result GetValue(TMP_InputField IF)
     {
-        errorInIF = false;
         if (IF.text.Length == 0)
         {
             return new Result(0);
@@ -550,32 +556,32 @@ public class CalculationManager : MonoBehaviour
                 {
                     combinedString = insertVariables ? "(x;n)" : "()";
                     IF_CalculatorInput.text += combinedString;
-                    IF_CalculatorInput.caretPosition = IF_CalculatorInput.text.Length - 3;
+                    IF_CalculatorInput.caretPosition = IF_CalculatorInput.text.Length - combinedString.Length + 1;
 
                 }
                 else if (str.EndsWith("log"))
                 {
                     combinedString = insertVariables ? "(base;value)" : "()";
                     IF_CalculatorInput.text += combinedString;
-                    IF_CalculatorInput.caretPosition = IF_CalculatorInput.text.Length - 3;
+                    IF_CalculatorInput.caretPosition = IF_CalculatorInput.text.Length - combinedString.Length + 1;
                 }
                 else if (StringEndsWith(str, "rand", "random", "rnd", "rndm"))
                 {
                     combinedString = insertVariables ? "(min;max)" : "()";
                     IF_CalculatorInput.text += combinedString;
-                    IF_CalculatorInput.caretPosition = IF_CalculatorInput.text.Length - 3;
+                    IF_CalculatorInput.caretPosition = IF_CalculatorInput.text.Length - combinedString.Length + 1;
                 }
                 else if (StringEndsWith(str, "round", "≈"))
                 {
                     combinedString = insertVariables ? "(x;decimals)" : "()";
                     IF_CalculatorInput.text += combinedString;
-                    IF_CalculatorInput.caretPosition = IF_CalculatorInput.text.Length - 3;
+                    IF_CalculatorInput.caretPosition = IF_CalculatorInput.text.Length - combinedString.Length + 1;
                 }
                 else if (StringEndsWith(str, "sin", "cos", "tan", "sqrt", "rt", "wurzel", "squareroot", "root", "√", "sq", "square", "quad", "quadtrat", "^"))
                 {
                     combinedString = insertVariables ? "(x)" : "()";
                     IF_CalculatorInput.text += combinedString;
-                    IF_CalculatorInput.caretPosition = IF_CalculatorInput.text.Length;
+                    IF_CalculatorInput.caretPosition = IF_CalculatorInput.text.Length - combinedString.Length + 1;
                 }
                 else if (str.EndsWith("("))
                 {
@@ -607,6 +613,7 @@ public class CalculationManager : MonoBehaviour
         }
         lastInput = IF_CalculatorInput.text;
 
+        errorInIF = false;
         Result result = GetValue(IF_CalculatorInput);
         lastValidCalculatorResult = result.f;
         Result c = new Result(lastValidCalculatorResult / (float)Math.PI);

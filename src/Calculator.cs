@@ -183,7 +183,7 @@ public class Calculator
     #region Newtonsymbole
     public static Result Factorial(int value)
     {
-        int result = 1;
+        double result = 1;
         for (int i = 1; i <= value; i++)
         {
             result *= i;
@@ -193,11 +193,11 @@ public class Calculator
     #region Combinatorics
     public static Result Combination(int n, int r)
     {
-        return new Result(Factorial(n).f / (Factorial(r).f * Factorial(n - r).f));
+        return new Result(Factorial(n).d / (Factorial(r).d * Factorial(n - r).d));
     }
     public static Result Permutation(int n, int r)
     {
-        return new Result(Factorial(n).f / Factorial(n - r).f);
+        return new Result(Factorial(n).d / Factorial(n - r).d);
     }
     #endregion
     #endregion

@@ -208,7 +208,7 @@ class Dreieck
                     //Cosinus
                     cosKatheta2 = Calculator.Cos(alpha1, false).f * cIndex;
                 }
-                if (cosKatheta2 == 0 && cosKatheta2 != 0 && alpha1 != 0)
+                if (cosKatheta2 == 0 && cosKathetaIndex != 0 && alpha1 != 0)
                 {
                     //Tangens
                     cosKatheta2 = cosKathetaIndex / Calculator.Tan(alpha1, false).f;
@@ -218,7 +218,7 @@ class Dreieck
                     //Sinus
                     cosKatheta2 = Calculator.Sin(beta, false).f * cIndex;
                 }
-                if (cosKatheta2 == 0 && cosKatheta2 != 0 && beta != 0)
+                if (cosKatheta2 == 0 && cosKathetaIndex != 0 && beta != 0)
                 {
                     //Tangens
                     cosKatheta2 = Calculator.Tan(beta, false).f * cosKathetaIndex;
@@ -461,6 +461,7 @@ class Kreis
 
     public Kreis CalculateCircle(Kreis cir)
     {
+        r = cir.r; d = cir.d; u = cir.u; A = cir.A; balpha = cir.balpha; Aalpha = cir.Aalpha; alpha = cir.alpha; x = cir.x;
         int count = 0;
         while (r == 0 || d == 0 || u == 0 || A == 0 || balpha == 0 || Aalpha == 0 || alpha == 0 || x == 0)
         {

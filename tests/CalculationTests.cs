@@ -33,7 +33,7 @@ public class CalculationTests : SceneTest
         Assert.Equal("4", calc.txt_CalculatorResult.text);
         // function results are numbers, only a lone "e" is Euler's number
         var results = new Dictionary<string, string> { ["sqrt(16)+1"] = "5", ["sin(30)+sin(30)"] = "1", ["wurzel(16)"] = "4",
-            ["square(3)"] = "9", ["perm(5;2)"] = "20", ["1e3"] = "1000", ["e"] = "2.718282" };
+            ["square(3)"] = "9", ["perm(5;2)"] = "20", ["1e3"] = "1000", ["e"] = "2.718282", ["fac(13)"] = "6.227021E+09", ["ncr(20;10)"] = "184756" };
         foreach (var term in results.Keys)
         {
             input.Type(term);
@@ -70,7 +70,8 @@ public class CalculationTests : SceneTest
         Assert.Equal("1+()", input.text);
         input.text = string.Empty;
         input.Type("pow");
-        Assert.Equal("pow()", input.text);
+        calc.InsertExpression("2");
+        Assert.Equal("pow(2)", input.text);
         input.text = string.Empty;
         calc.insertVariables = true;
         input.Type("pow");
@@ -121,6 +122,11 @@ public class CalculationTests : SceneTest
 
         calc.ClearDreieck();
         Assert.All(calc.DreieckInputs(), f => Assert.True(f.text.Length == 0 && f.interactable));
+        calc.IF_Dreieck_Seite_a.Type("3+");
+        calc.IF_Dreieck_Seite_b.Type("4");
+        calc.CalculateAndShowDreieck();
+        Assert.All(calc.DreieckInputs(), f => Assert.Equal("Error", f.text));
+        calc.ClearDreieck();
 
         calc.IF_Dreieck_Alpha.Type("90");
         Assert.True(calc.toggleDreieck_Hyp_a.isOn);
@@ -171,7 +177,9 @@ public class CalculationTests : SceneTest
         left.Type("2");
         Assert.Equal("2000", right.text);
         left.Type("abc");
-        Assert.Equal("0", right.text);
+        Assert.Equal("Error", right.text);
+        right.Type("2*");
+        Assert.Equal(new[] { "Error", "2*" }, new[] { left.text, right.text });
         Assert.False(Shown("errorScreen"));
     }
 
