@@ -146,9 +146,9 @@ public class MainManager : MonoBehaviour
 
             File.Delete(newFilePath);
 
-            if (File.Exists(string.Format("{0}\\{1}.lnk", System.Environment.SpecialFolder.Startup, Application.productName)))
+            if (File.Exists(string.Format("{0}\\{1}.lnk", Environment.GetFolderPath(Environment.SpecialFolder.Startup), Application.productName)))
             {
-                File.Delete(string.Format("{0}\\{1}.lnk", System.Environment.SpecialFolder.Startup, Application.productName));
+                File.Delete(string.Format("{0}\\{1}.lnk", Environment.GetFolderPath(Environment.SpecialFolder.Startup), Application.productName));
             }
 
             autoUpdateScreen.SetActive(false);
@@ -252,6 +252,7 @@ public class MainManager : MonoBehaviour
 
                     for (int i = 0; i < currentversion.Length; i++)
                     {
+                        if (int.Parse(currentversion[i]) > int.Parse(externalVersion[i])) break;
                         if(int.Parse(currentversion[i]) < int.Parse(externalVersion[i]))
                         {
                             txt_updateState.text = SetText("Installiere Updates", "Installing Updates");
@@ -270,7 +271,7 @@ public class MainManager : MonoBehaviour
                             File.Delete(downloadPath);
 
                             //Von Copy zum Download path verschieben
-                            File.Move(copyPath + "\\SchoolApp-Data", installPath);
+                            Directory.Move(copyPath + "\\SchoolApp-Data", installPath);
                             Directory.Delete(copyPath);
 
                             txt_updateState.text = SetText("Kopiere Daten", "Copying files");
@@ -281,13 +282,13 @@ public class MainManager : MonoBehaviour
                             //Userdata reinpacken
                             if (File.Exists(userDataPath()))
                             {
-                                File.Move(userDataPath(), installPath + "/SchoolApp_Data/userdata.json");
+                                File.Copy(userDataPath(), installPath + "/SchoolApp_Data/userdata.json");
                             }
 
                             //Credentials reinpacken
                             if (File.Exists(CalendarManager.credentialsFPath()))
                             {
-                                File.Move(CalendarManager.credentialsFPath(), installPath + "/SchoolApp_Data/credentials.json");
+                                File.Copy(CalendarManager.credentialsFPath(), installPath + "/SchoolApp_Data/credentials.json");
                             }
 
                             //Kalenderdaten reinpacken
@@ -306,9 +307,9 @@ public class MainManager : MonoBehaviour
                 }
             }            
         }
-        catch
+        catch (Exception ex)
         {
-
+            ShowErrorScreen(new ExceptionData { exceptionMessage = ex.Message });
         }
         autoUpdateScreen.SetActive(false);
     }

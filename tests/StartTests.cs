@@ -83,6 +83,7 @@ public class StartTests : SceneTest
                 Assert.Contains("/Data.zip", server.requested);
                 Assert.Equal("Installing Updates", scene.Get<MainManager>().txt_updateState.text);
                 Assert.False(Shown("autoUpdateScreen"));
+                Assert.True(Shown("errorScreen"));
             }
             finally { Environment.SetEnvironmentVariable("SERVER_URL", null); Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", null); }
         }
