@@ -65,10 +65,10 @@ public class VertretungsplanManager : MonoBehaviour
 
     /// <summary>
     /// Swaps the main menu for the plan screen. Tomorrow's plan for the stored class is loaded only
-    /// on first use or on an explicit reload; otherwise the list already built is shown again. The
-    /// returned task is not awaited, so this method returns at the first await.
+    /// on first use or on an explicit reload; otherwise the list already built is shown again. This
+    /// method returns at the first await; an error while loading reaches the log.
     /// </summary>
-    public void LoadVertretungsplan(bool isReload)
+    public async void LoadVertretungsplan(bool isReload)
     {
         vertretungsplanScreen.SetActive(true);
         MainMenuScreen.SetActive(false);
@@ -77,7 +77,7 @@ public class VertretungsplanManager : MonoBehaviour
         {
            
                 
-                SetVertretungsPlan(Wochentage.morgen, AccountManager.userData.klasse);
+                await SetVertretungsPlan(Wochentage.morgen, AccountManager.userData.klasse);
             
         }
     }
@@ -149,7 +149,7 @@ public class VertretungsplanManager : MonoBehaviour
 
         string url = vertretungsplanUrl + "p" + wochentag_xml + ".xml";
         // Download target on disk; it is deleted as soon as the XML has been loaded into memory.
-        string path = Application.dataPath + "Vertretungsplan.xml";
+        string path = Application.dataPath + "/Vertretungsplan.xml";
 
         // Any download failure shows the error screen and ends before the flag is set, leaving the
         // freshly emptied list on screen.
@@ -157,7 +157,7 @@ public class VertretungsplanManager : MonoBehaviour
         {
             try
             {
-                websClient.DownloadFile(url, path);
+                await websClient.DownloadFileTaskAsync(url, path);
                 connectionErrorScreen.SetActive(false);
                 txt_loading.SetActive(false);
             }

@@ -2,6 +2,8 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -83,6 +85,25 @@ public class VertretungsplanTests : SceneTest
         Assert.True(Shown("connectionErrorScreen"));
         Assert.False(Shown("txt_loading"));
         Assert.False(VertretungsplanManager.vertretungsplanIsLoaded);
+    }
+
+    [Fact]
+    public void SlowServerLeavesFramesRunning()
+    {
+        // takes the connection and never answers
+        var slow = new TcpListener(IPAddress.Loopback, 0);
+        slow.Start();
+        using (var server = new LocalServer())
+        {
+            var plan = Open(server, "7b");
+            plan.vertretungsplanUrl = "http://127.0.0.1:" + ((IPEndPoint)slow.LocalEndpoint).Port + "/";
+            plan.LoadVertretungsplan(false);
+            Engine.Settle();
+            Assert.True(Shown("txt_loading"));
+            slow.Stop();
+            Engine.Settle();
+            Assert.True(Shown("connectionErrorScreen"));
+        }
     }
 
     [Fact]
