@@ -100,7 +100,8 @@ public class CalendarManager : MonoBehaviour
         ConnectionErrorScreen.SetActive(false);
         connectionRequestScreen.SetActive(false);
         await Task.Delay(1);
-        Destroy(scrollRect.GetComponentInChildren<VerticalLayoutGroup>().gameObject);
+        if (scrollRect.GetComponentInChildren<VerticalLayoutGroup>() != null)
+            Destroy(scrollRect.GetComponentInChildren<VerticalLayoutGroup>().gameObject);
 
 
         if(!NetworkInterface.GetIsNetworkAvailable())
@@ -115,7 +116,8 @@ public class CalendarManager : MonoBehaviour
             await Calendar.Connect();
             try
             {
-                await Calendar.GetEvents();
+                if ((await Calendar.GetEvents()).Item2.exceptionOccured)
+                    throw new Exception("Events could not be loaded");
             }
             catch (Exception ex)
             {
@@ -123,6 +125,7 @@ public class CalendarManager : MonoBehaviour
                 print(ex.Message + ex.StackTrace);
                 ConnectionErrorScreen.SetActive(true);
                 image_Loading.SetActive(false);
+                return new ExceptionHandledData { exceptionOccured = true };
             }
         }
 
@@ -260,14 +263,14 @@ public class CalendarManager : MonoBehaviour
         return new ExceptionHandledData();
     }
 
-    public void RebuildCalendar()
+    public async void RebuildCalendar()
     {
-        LoadCalendar(true, true);
+        await LoadCalendar(true, true);
     }
 
-    public void RefreshCalendar(bool refresh)
+    public async void RefreshCalendar(bool refresh)
     {
-        LoadCalendar(refresh);
+        await LoadCalendar(refresh);
     }
 
     public static void OpenInWeb()
@@ -353,7 +356,7 @@ public class CalendarManager : MonoBehaviour
             }
             else if (index > 45)
             {
-                txt_Summary.text.Insert(remember + 1, "\n");
+                txt_Summary.text = txt_Summary.text.Insert(remember + 1, "\n") + item.ToString();
                 index = 0;
             }
             else
@@ -361,6 +364,7 @@ public class CalendarManager : MonoBehaviour
                 txt_Summary.text += item.ToString();
             }
 
+            totalIndex++;
             index++;
         }
 
@@ -394,7 +398,7 @@ public class CalendarManager : MonoBehaviour
                 }
                 if (index > 85)
                 {
-                    txt_Description.text.Insert(remember + 1, "\n");
+                    txt_Description.text = txt_Description.text.Insert(remember + 1, "\n");
                     index = 0;
                 }
                 totalIndex++;
@@ -859,9 +863,10 @@ public class CalendarManager : MonoBehaviour
         }
 
 
+        ExceptionHandledData saved;
         if (mode != 1)
         {
-            await Calendar.CreateEvent(new EventData
+            saved = await Calendar.CreateEvent(new EventData
             {
                 summary = IF_Summary.text,
                 description = IF_Description.text,
@@ -875,7 +880,7 @@ public class CalendarManager : MonoBehaviour
         else
         {
 
-            await Calendar.EditEvent(new EventData
+            saved = await Calendar.EditEvent(new EventData
             {
                 summary = IF_Summary.text,
                 description = IF_Description.text,
@@ -887,7 +892,11 @@ public class CalendarManager : MonoBehaviour
                 hasTime = toggle_HasTime.isOn
             });
         }
-
+        if (saved.exceptionOccured)
+        {
+            image_Loading.SetActive(false);
+            return;
+        }
 
 
 
@@ -923,7 +932,8 @@ public class CalendarManager : MonoBehaviour
         await Task.Delay(1);
         try
         {
-            await Calendar.DeleteEvent(new EventData { id = currentEvent.id });
+            if ((await Calendar.DeleteEvent(new EventData { id = currentEvent.id })).exceptionOccured)
+                throw new Exception("Event could not be deleted");
         }
         catch
         {
@@ -937,9 +947,9 @@ public class CalendarManager : MonoBehaviour
         image_Loading.SetActive(false);
     }
 
-    public void DeleteCalendarEvent()
+    public async void DeleteCalendarEvent()
     {
-        DeleteEvent();
+        await DeleteEvent();
     }
 
     private int eventModificationMode;
@@ -1131,12 +1141,12 @@ public class CalendarManager : MonoBehaviour
                 {
                     string credPath = "SchoolCalendarData.json";
 
-                    credential = GoogleWebAuthorizationBroker.AuthorizeAsync(
+                    credential = await GoogleWebAuthorizationBroker.AuthorizeAsync(
                         GoogleClientSecrets.Load(stream).Secrets,
                         Scopes,
                         "user",
                         CancellationToken.None,
-                        new FileDataStore(credPath, true)).Result;
+                        new FileDataStore(credPath, true));
                 }
             }
             catch (Exception ex)

@@ -85,6 +85,8 @@ public class CalendarTests : SceneTest
     {
         Open(1, false);
         Assert.Empty(Buttons());
+        Assert.True(calendar.ConnectionErrorScreen.activeSelf);
+        Assert.False(Shown("image_Loading"));
         Wait(CalendarManager.Calendar.Connect());
         Assert.Equal("Connecting to Google OAuth2 failed", Find<TMP_Text>("txt_infoTitle").text);
         Wait(CalendarManager.Calendar.GetEvents());
@@ -217,6 +219,17 @@ public class CalendarTests : SceneTest
         Assert.Single(Events());
         Assert.Single(Buttons());
         Assert.False(Shown("calendar_EventInformationScreen"));
+
+        // a failed save keeps the form
+        typeof(CalendarManager.Calendar).GetField("credential", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        Buttons()[0].onClick.Invoke();
+        Form(1);
+        calendar.eventModifificationScreen.SetActive(true);
+        calendar.IF_Description.Type("Sonette");
+        Save();
+        Assert.True(Shown("calendar_NewEventScreen"));
+        Assert.Equal("Sonette", calendar.IF_Description.text);
+        Assert.Equal("Changes could not be saved", Find<TMP_Text>("txt_infoTitle").text);
     }
 
     [Fact]
