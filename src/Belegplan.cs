@@ -93,7 +93,7 @@ internal class Belegplan
 
         PrintAlleKurse();
 
-        setGK(leistungskurs_1, leistungskurs_2, musik_kunst, info, grw, geo, astro, physik_as_gk, bio_as_gk,
+        setGK(leistungskurs_1, leistungskurs_2, musik_kunst, info, grw, geo, astro, chemie, physik_as_gk, bio_as_gk,
             fremdsprache);
     }
 
@@ -120,7 +120,7 @@ internal class Belegplan
     }
 
     private ArrayList setGK(LK1 lk1, LK2 lk2, int musik_kunst, bool info, bool grw, bool geo, bool astro,
-        bool physik_as_gk, bool bio_as_gk, bool fremdsprache_as_gk)
+        bool chemie, bool physik_as_gk, bool bio_as_gk, bool fremdsprache_as_gk)
     {
         array_gk = new ArrayList();
 
@@ -175,6 +175,12 @@ internal class Belegplan
         if (!astro)
             array_gk.Remove(GK.astronomie);
 
+        if (!info)
+            array_gk.Remove(GK.informatik);
+
+        if (!chemie)
+            array_gk.Remove(GK.chemie);
+
         if (!physik_as_gk)
             array_gk.Remove(GK.physik);
 
@@ -202,10 +208,14 @@ internal class Belegplan
             case "biologie":
                 if (leistungskurs_2 == LK2.bio)
                     return 5;
+                if (!array_gk.Contains(GK.bio))
+                    return 0;
                 return 4;
             case "physik":
                 if (leistungskurs_2 == LK2.physik)
                     return 5;
+                if (!array_gk.Contains(GK.physik))
+                    return 0;
                 return 4;
             case "englisch":
                 if (leistungskurs_2 == LK2.englisch)

@@ -203,6 +203,10 @@ public class OberstufenManager : MonoBehaviour
                     bt_grw_info.interactable = false;
                     is_geo = true;
                     is_grw = true;
+                    bt_geo_astro.interactable = is_astro;
+                    bt_grw_astro.interactable = is_astro;
+                    bt_geo_sprachen.interactable = true;
+                    bt_grw_sprachen.interactable = true;
 
                     SelectButton(bt_geo_info, false);
                     SelectButton(bt_grw_info, false);
@@ -231,6 +235,15 @@ public class OberstufenManager : MonoBehaviour
 
                 if (!is_astro)
                 {
+                    if (bt_geo_astro.interactable)
+                    {
+                        is_geo = true;
+                    }
+                    if (bt_grw_astro.interactable)
+                    {
+                        is_grw = true;
+                    }
+
                     bt_geo_astro.interactable = false;
                     bt_grw_astro.interactable = false;
                     bt_physik_astro.interactable = false;
@@ -271,6 +284,8 @@ public class OberstufenManager : MonoBehaviour
                     if (!is_geo)
                     {
                         is_grw = true;
+                        bt_grw_astro.interactable = is_astro;
+                        bt_grw_sprachen.interactable = true;
                         SelectButton(bt_geo_info, true);
                         SelectButton(bt_grw_info, false);
                         bt_geo_astro.interactable = false;
@@ -280,6 +295,8 @@ public class OberstufenManager : MonoBehaviour
                     if (is_geo)
                     {
                         SelectButton(bt_geo_info, false);
+                        bt_geo_astro.interactable = is_astro;
+                        bt_geo_sprachen.interactable = true;
                     }
                 }
 
@@ -291,6 +308,8 @@ public class OberstufenManager : MonoBehaviour
                     if (!is_grw)
                     {
                         is_geo = true;
+                        bt_geo_astro.interactable = is_astro;
+                        bt_geo_sprachen.interactable = true;
                         SelectButton(bt_grw_info, true);
                         SelectButton(bt_geo_info, false);
                         bt_grw_astro.interactable = false;
@@ -301,6 +320,8 @@ public class OberstufenManager : MonoBehaviour
                     {
                         SelectButton(bt_grw_info, false);
                         SelectButton(bt_grw_astro, false);
+                        bt_grw_astro.interactable = is_astro;
+                        bt_grw_sprachen.interactable = true;
                     }
                     break;
                 }

@@ -132,6 +132,18 @@ public class OberstufeTests : SceneTest, IDisposable
         plan = Plan(o);
         Assert.Contains("Geo: True", plan);
         Assert.Contains("GRW: False", plan);
+
+        // geography given back by informatics can be replaced again; astronomy off gives back what it replaced
+        o = Planner();
+        o.SetGK(3);
+        o.SetErsatz(1);
+        o.SetErsatz(1);
+        o.SetGK(4);
+        Assert.True(o.bt_geo_astro.interactable && o.bt_geo_sprachen.interactable);
+        o.SetErsatz(7);
+        Assert.Contains("Geo: False", Plan(o));
+        o.SetGK(4);
+        Assert.Contains("Geo: True", Plan(o));
     }
 
     [Fact]
