@@ -16,11 +16,16 @@ public class CalendarTests : SceneTest
     {
         WriteUserData(new { username = "Mia", klasse = "7b", language, permissionState = 2, calendarEventsDone = done });
         if (credentials) File.WriteAllText(CalendarManager.credentialsFPath(), "{\"installed\":{\"client_id\":\"id\",\"client_secret\":\"secret\"}}");
-        typeof(CalendarManager.Calendar).GetField("credential", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        SignOut();
         Start();
         calendar = scene.Get<CalendarManager>();
         scene.Get<MainManager>().schoolcalendarScreen.SetActive(true);
         Refresh();
+    }
+
+    static void SignOut()
+    {
+        typeof(CalendarManager.Calendar).GetField("credential", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
     }
 
     void Refresh()
@@ -221,7 +226,7 @@ public class CalendarTests : SceneTest
         Assert.False(Shown("calendar_EventInformationScreen"));
 
         // a failed save keeps the form
-        typeof(CalendarManager.Calendar).GetField("credential", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        SignOut();
         Buttons()[0].onClick.Invoke();
         Form(1);
         calendar.eventModifificationScreen.SetActive(true);
