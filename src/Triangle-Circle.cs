@@ -26,14 +26,14 @@ class Dreieck
     {
         #region Felder
         #region Seiten und Winkel
-        #region Catheten
-        float cIndex = 0;
-        float c1 = tri.q;
-        float c2 = tri.p;
+        #region Hypotenuse und Hypotenusenabschnitte
+        float hypotenuse = 0;
+        float q = tri.q;
+        float p = tri.p;
         #endregion
-        #region Cosinus Katheten
-        float cosKathetaIndex = 0;
-        float cosKatheta2 = 0;
+        #region Katheten
+        float kathete1 = 0;
+        float kathete2 = 0;
         #endregion
         #region Umfang und Fläche
         float h = tri.h;
@@ -49,33 +49,33 @@ class Dreieck
         #endregion
         #endregion
         #region Indices
-        Dreieck.HypotenusenSeite tmpIndex = tri.Hypotenuse;
+        Dreieck.HypotenusenSeite hypotenuseSide = tri.Hypotenuse;
         #endregion
         #endregion
         #region Calculation
         #region Indices Alignment
-        switch (tmpIndex)
+        switch (hypotenuseSide)
         {
             case Dreieck.HypotenusenSeite.a:
-                cIndex = tri.a;
-                cosKathetaIndex = tri.c;
-                cosKatheta2 = tri.b;
+                hypotenuse = tri.a;
+                kathete1 = tri.c;
+                kathete2 = tri.b;
                 beta = tri.beta;
                 alpha1 = tri.gamma;
                 rightAngle = tri.alpha;
                 break;
             case Dreieck.HypotenusenSeite.b:
-                cIndex = tri.b;
-                cosKathetaIndex = tri.a;
-                cosKatheta2 = tri.c;
+                hypotenuse = tri.b;
+                kathete1 = tri.a;
+                kathete2 = tri.c;
                 beta = tri.gamma;
                 alpha1 = tri.alpha;
                 rightAngle = tri.beta;
                 break;
             case Dreieck.HypotenusenSeite.c:
-                cIndex = tri.c;
-                cosKathetaIndex = tri.b;
-                cosKatheta2 = tri.a;
+                hypotenuse = tri.c;
+                kathete1 = tri.b;
+                kathete2 = tri.a;
                 beta = tri.alpha;
                 alpha1 = tri.beta;
                 rightAngle = tri.gamma;
@@ -86,7 +86,7 @@ class Dreieck
         #endregion
         #region Common Calculation
         int count = 0;
-        while (cIndex == 0 || c1 == 0 || c2 == 0 || cosKathetaIndex == 0 || cosKatheta2 == 0 || h == 0 || A == 0 || u == 0 || beta == 0 || alpha1 == 0 || rightAngle == 0)
+        while (hypotenuse == 0 || q == 0 || p == 0 || kathete1 == 0 || kathete2 == 0 || h == 0 || A == 0 || u == 0 || beta == 0 || alpha1 == 0 || rightAngle == 0)
         {
             if (count > 50)
                 break;
@@ -94,230 +94,230 @@ class Dreieck
             try
             {
                 #region Hypotenuse C
-                if (cIndex == 0 && cosKathetaIndex != 0 && cosKatheta2 != 0)
+                if (hypotenuse == 0 && kathete1 != 0 && kathete2 != 0)
                 {
                     // Pythagoras a² + b² = c²
-                    cIndex = Mathf.Sqrt(cosKathetaIndex * cosKathetaIndex + cosKatheta2 * cosKatheta2);
+                    hypotenuse = Mathf.Sqrt(kathete1 * kathete1 + kathete2 * kathete2);
                 }
-                if (cIndex == 0 && cosKatheta2 != 0 && beta != 0)
+                if (hypotenuse == 0 && kathete2 != 0 && beta != 0)
                 {
                     // Sinus
-                    cIndex = cosKatheta2 / Calculator.Sin(beta, false).f;
+                    hypotenuse = kathete2 / Calculator.Sin(beta, false).f;
                 }
-                if (cIndex == 0 && cosKathetaIndex != 0 && beta != 0)
+                if (hypotenuse == 0 && kathete1 != 0 && beta != 0)
                 {
                     //Cosinus
-                    cIndex = cosKathetaIndex / Calculator.Cos(beta, false).f;
+                    hypotenuse = kathete1 / Calculator.Cos(beta, false).f;
                 }
-                if (cIndex == 0 && cosKathetaIndex != 0 && alpha1 != 0)
+                if (hypotenuse == 0 && kathete1 != 0 && alpha1 != 0)
                 {
                     //Sinus
-                    cIndex = cosKathetaIndex / Calculator.Sin(alpha1, false).f;
+                    hypotenuse = kathete1 / Calculator.Sin(alpha1, false).f;
                 }
-                if (cIndex == 0 && cosKatheta2 != 0 && alpha1 != 0)
+                if (hypotenuse == 0 && kathete2 != 0 && alpha1 != 0)
                 {
                     //Cosinus
-                    cIndex = cosKatheta2 / Calculator.Cos(alpha1, false).f;
+                    hypotenuse = kathete2 / Calculator.Cos(alpha1, false).f;
                 }
-                if (cIndex == 0 && A != 0 && h != 0)
+                if (hypotenuse == 0 && A != 0 && h != 0)
                 {
                     //Standard Math Formula
-                    cIndex = (2 * A) / h;
+                    hypotenuse = (2 * A) / h;
                 }
-                if (cIndex == 0 && u != 0 && cosKathetaIndex != 0 && cosKatheta2 != 0)
+                if (hypotenuse == 0 && u != 0 && kathete1 != 0 && kathete2 != 0)
                 {
                     //From Definition
-                    cIndex = u - cosKathetaIndex - cosKatheta2;
+                    hypotenuse = u - kathete1 - kathete2;
                 }
-                if (cIndex == 0 && c1 != 0 && cosKathetaIndex != 0)
+                if (hypotenuse == 0 && q != 0 && kathete1 != 0)
                 {
                     //Kathetensatzlehre
-                    cIndex = (cosKathetaIndex * cosKathetaIndex) / c1;
+                    hypotenuse = (kathete1 * kathete1) / q;
                 }
-                if (cIndex == 0 && c2 != 0 && cosKatheta2 != 0)
+                if (hypotenuse == 0 && p != 0 && kathete2 != 0)
                 {
                     //Kathetensatzlehre
-                    cIndex = (cosKatheta2 * cosKatheta2) / c2;
+                    hypotenuse = (kathete2 * kathete2) / p;
                 }
                 #endregion
                 #region Katheta 1
-                if (cosKathetaIndex == 0 && cIndex != 0 && cosKatheta2 != 0)
+                if (kathete1 == 0 && hypotenuse != 0 && kathete2 != 0)
                 {
                     // Pythagoras
-                    cosKathetaIndex = Mathf.Sqrt(cIndex * cIndex - cosKatheta2 * cosKatheta2);
+                    kathete1 = Mathf.Sqrt(hypotenuse * hypotenuse - kathete2 * kathete2);
                 }
-                if (cosKathetaIndex == 0 && A != 0 && cosKatheta2 != 0)
+                if (kathete1 == 0 && A != 0 && kathete2 != 0)
                 {
                     //Standard Math Formula
-                    cosKathetaIndex = (2 * A) / cosKatheta2;
+                    kathete1 = (2 * A) / kathete2;
                 }
-                if (cosKathetaIndex == 0 && c1 != 0 && h != 0)
+                if (kathete1 == 0 && q != 0 && h != 0)
                 {
                     //Pythagoras
-                    cosKathetaIndex = Mathf.Sqrt(c1 * c1 + h * h);
+                    kathete1 = Mathf.Sqrt(q * q + h * h);
                 }
-                if (cosKathetaIndex == 0 && cIndex != 0 && beta != 0)
+                if (kathete1 == 0 && hypotenuse != 0 && beta != 0)
                 {
                     //Cosinus
-                    cosKathetaIndex = Calculator.Cos(beta, false).f * cIndex;
+                    kathete1 = Calculator.Cos(beta, false).f * hypotenuse;
                 }
-                if (cosKathetaIndex == 0 && cosKatheta2 != 0 && beta != 0)
+                if (kathete1 == 0 && kathete2 != 0 && beta != 0)
                 {
                     //Tangens
-                    cosKathetaIndex = cosKatheta2 / Calculator.Tan(beta, false).f;
+                    kathete1 = kathete2 / Calculator.Tan(beta, false).f;
                 }
-                if (cosKathetaIndex == 0 && cIndex != 0 && alpha1 != 0)
+                if (kathete1 == 0 && hypotenuse != 0 && alpha1 != 0)
                 {
                     //Sinus
-                    cosKathetaIndex = Calculator.Sin(alpha1, false).f * cIndex;
+                    kathete1 = Calculator.Sin(alpha1, false).f * hypotenuse;
                 }
-                if (cosKathetaIndex == 0 && cosKatheta2 != 0 && alpha1 != 0)
+                if (kathete1 == 0 && kathete2 != 0 && alpha1 != 0)
                 {
                     //Tangens
-                    cosKathetaIndex = Calculator.Tan(alpha1, false).f * cosKatheta2;
+                    kathete1 = Calculator.Tan(alpha1, false).f * kathete2;
                 }
-                if (cosKathetaIndex == 0 && u != 0 && cIndex != 0 && cosKatheta2 != 0)
+                if (kathete1 == 0 && u != 0 && hypotenuse != 0 && kathete2 != 0)
                 {
                     //From Definition
-                    cosKathetaIndex = u - cIndex - cosKatheta2;
+                    kathete1 = u - hypotenuse - kathete2;
                 }
-                if (cosKathetaIndex == 0 && cIndex != 0 && c1 != 0)
+                if (kathete1 == 0 && hypotenuse != 0 && q != 0)
                 {
                     //Kathetensatzlehre
-                    cosKathetaIndex = Mathf.Sqrt(cIndex * c1);
+                    kathete1 = Mathf.Sqrt(hypotenuse * q);
                 }
                 #endregion
                 #region Katheta 2
-                if (cosKatheta2 == 0 && cIndex != 0 && cosKathetaIndex != 0)
+                if (kathete2 == 0 && hypotenuse != 0 && kathete1 != 0)
                 {
                     //Pythagoras
-                    cosKatheta2 = Mathf.Sqrt(cIndex * cIndex - cosKathetaIndex * cosKathetaIndex);
+                    kathete2 = Mathf.Sqrt(hypotenuse * hypotenuse - kathete1 * kathete1);
                 }
-                if (cosKatheta2 == 0 && A != 0 && cosKathetaIndex != 0)
+                if (kathete2 == 0 && A != 0 && kathete1 != 0)
                 {
                     //Standard Math Formula
-                    cosKatheta2 = (2 * A) / cosKathetaIndex;
+                    kathete2 = (2 * A) / kathete1;
                 }
-                if (cosKatheta2 == 0 && c2 != 0 && h != 0)
+                if (kathete2 == 0 && p != 0 && h != 0)
                 {
                     //Pythagoras
-                    cosKatheta2 = Mathf.Sqrt(c2 * c2 + h * h);
+                    kathete2 = Mathf.Sqrt(p * p + h * h);
                 }
-                if (cosKatheta2 == 0 && cIndex != 0 && alpha1 != 0)
+                if (kathete2 == 0 && hypotenuse != 0 && alpha1 != 0)
                 {
                     //Cosinus
-                    cosKatheta2 = Calculator.Cos(alpha1, false).f * cIndex;
+                    kathete2 = Calculator.Cos(alpha1, false).f * hypotenuse;
                 }
-                if (cosKatheta2 == 0 && cosKathetaIndex != 0 && alpha1 != 0)
+                if (kathete2 == 0 && kathete1 != 0 && alpha1 != 0)
                 {
                     //Tangens
-                    cosKatheta2 = cosKathetaIndex / Calculator.Tan(alpha1, false).f;
+                    kathete2 = kathete1 / Calculator.Tan(alpha1, false).f;
                 }
-                if (cosKatheta2 == 0 && cIndex != 0 && beta != 0)
+                if (kathete2 == 0 && hypotenuse != 0 && beta != 0)
                 {
                     //Sinus
-                    cosKatheta2 = Calculator.Sin(beta, false).f * cIndex;
+                    kathete2 = Calculator.Sin(beta, false).f * hypotenuse;
                 }
-                if (cosKatheta2 == 0 && cosKathetaIndex != 0 && beta != 0)
+                if (kathete2 == 0 && kathete1 != 0 && beta != 0)
                 {
                     //Tangens
-                    cosKatheta2 = Calculator.Tan(beta, false).f * cosKathetaIndex;
+                    kathete2 = Calculator.Tan(beta, false).f * kathete1;
                 }
-                if (cosKatheta2 == 0 && u != 0 && cIndex != 0 && cosKathetaIndex != 0)
+                if (kathete2 == 0 && u != 0 && hypotenuse != 0 && kathete1 != 0)
                 {
                     //From Definition
-                    cosKatheta2 = u - cIndex - cosKathetaIndex;
+                    kathete2 = u - hypotenuse - kathete1;
                 }
-                if (cosKatheta2 == 0 && cIndex != 0 && c2 != 0)
+                if (kathete2 == 0 && hypotenuse != 0 && p != 0)
                 {
                     //Kathetensatzlehre
-                    cosKatheta2 = Mathf.Sqrt(cIndex * c2);
+                    kathete2 = Mathf.Sqrt(hypotenuse * p);
                 }
                 #endregion
                 #region Fläche A
-                if (A == 0 && cIndex != 0 && h != 0)
+                if (A == 0 && hypotenuse != 0 && h != 0)
                 {
                     //Standard Math Formula
-                    A = (cIndex * h) / 2;
+                    A = (hypotenuse * h) / 2;
                 }
-                if (A == 0 && cosKathetaIndex != 0 && cosKatheta2 != 0)
+                if (A == 0 && kathete1 != 0 && kathete2 != 0)
                 {
                     //Standard Math Formula
-                    A = (cosKathetaIndex * cosKatheta2) / 2;
+                    A = (kathete1 * kathete2) / 2;
                 }
                 #endregion
                 #region Umfang U
-                if (u == 0 && cosKathetaIndex != 0 && cosKatheta2 != 0 && cIndex != 0)
+                if (u == 0 && kathete1 != 0 && kathete2 != 0 && hypotenuse != 0)
                 {
                     //Standard Math Formula
-                    u = cIndex + cosKathetaIndex + cosKatheta2;
+                    u = hypotenuse + kathete1 + kathete2;
                 }
                 #endregion
                 #region Höhe auf C
-                if (h == 0 && cIndex != 0 && A != 0)
+                if (h == 0 && hypotenuse != 0 && A != 0)
                 {
                     //Standard Math Formula
-                    h = (2 * A) / cIndex;
+                    h = (2 * A) / hypotenuse;
                 }
-                if (h == 0 && cosKatheta2 != 0 && c2 != 0)
+                if (h == 0 && kathete2 != 0 && p != 0)
                 {
                     //Pythagoras
-                    h = Mathf.Sqrt(cosKatheta2 * cosKatheta2 - c2 * c2);
+                    h = Mathf.Sqrt(kathete2 * kathete2 - p * p);
                 }
-                if (h == 0 && cosKathetaIndex != 0 && c1 != 0)
+                if (h == 0 && kathete1 != 0 && q != 0)
                 {
                     //Pythagoras
-                    h = Mathf.Sqrt(cosKathetaIndex * cosKathetaIndex - c1 * c1);
+                    h = Mathf.Sqrt(kathete1 * kathete1 - q * q);
                 }
-                if (h == 0 && c1 != 0 && c2 != 0)
+                if (h == 0 && q != 0 && p != 0)
                 {
                     //Höhensatz
-                    h = Mathf.Sqrt(c1 * c2);
+                    h = Mathf.Sqrt(q * p);
                 }
                 #endregion
-                #region Katheten C
-                #region C1
-                if (c1 == 0 && cosKathetaIndex != 0 && h != 0)
+                #region Hypotenusenabschnitte
+                #region q
+                if (q == 0 && kathete1 != 0 && h != 0)
                 {
                     //Pythagoras
-                    c1 = Mathf.Sqrt(cosKathetaIndex * cosKathetaIndex - h * h);
+                    q = Mathf.Sqrt(kathete1 * kathete1 - h * h);
                 }
-                if (c1 == 0 && cIndex != 0 && c2 != 0)
+                if (q == 0 && hypotenuse != 0 && p != 0)
                 {
                     //From Definition
-                    c1 = cIndex - c2;
+                    q = hypotenuse - p;
                 }
-                if (c1 == 0 && h != 0 && c2 != 0)
+                if (q == 0 && h != 0 && p != 0)
                 {
                     //Höhensatz
-                    c1 = h * h / c2;
+                    q = h * h / p;
                 }
-                if (c1 == 0 && cosKathetaIndex != 0 && cIndex != 0)
+                if (q == 0 && kathete1 != 0 && hypotenuse != 0)
                 {
                     //Kathetensatzlehre
-                    c1 = cosKathetaIndex * cosKathetaIndex / cIndex;
+                    q = kathete1 * kathete1 / hypotenuse;
                 }
                 #endregion
-                #region C2
-                if (c2 == 0 && cosKatheta2 != 0 && h != 0)
+                #region p
+                if (p == 0 && kathete2 != 0 && h != 0)
                 {
                     //Pythagoras
-                    c2 = Mathf.Sqrt(cosKatheta2 * cosKatheta2 - h * h);
+                    p = Mathf.Sqrt(kathete2 * kathete2 - h * h);
                 }
-                if (c2 == 0 && cIndex != 0 && c1 != 0)
+                if (p == 0 && hypotenuse != 0 && q != 0)
                 {
                     //From Definition
-                    c2 = cIndex - c1;
+                    p = hypotenuse - q;
                 }
-                if (c2 == 0 && h != 0 && c1 != 0)
+                if (p == 0 && h != 0 && q != 0)
                 {
                     //Höhensatz
-                    c2 = h * h / c1;
+                    p = h * h / q;
                 }
-                if (c2 == 0 && cosKatheta2 != 0 && cIndex != 0)
+                if (p == 0 && kathete2 != 0 && hypotenuse != 0)
                 {
                     //Kathetensatzlehre
-                    c2 = cosKatheta2 * cosKatheta2 / cIndex;
+                    p = kathete2 * kathete2 / hypotenuse;
                 }
                 #endregion
                 #endregion
@@ -327,20 +327,20 @@ class Dreieck
                     //Definition
                     beta = 90 - alpha1;
                 }
-                if (beta == 0 && cosKatheta2 != 0 && cIndex != 0)
+                if (beta == 0 && kathete2 != 0 && hypotenuse != 0)
                 {
                     //Sinus
-                    beta = Calculator.Asin(cosKatheta2 / cIndex, false).f;
+                    beta = Calculator.Asin(kathete2 / hypotenuse, false).f;
                 }
-                if (beta == 0 && cosKathetaIndex != 0 && cIndex != 0)
+                if (beta == 0 && kathete1 != 0 && hypotenuse != 0)
                 {
                     //Cosinus
-                    beta = Calculator.Acos(cosKathetaIndex / cIndex, false).f;
+                    beta = Calculator.Acos(kathete1 / hypotenuse, false).f;
                 }
-                if (beta == 0 && cosKatheta2 != 0 && cosKathetaIndex != 0)
+                if (beta == 0 && kathete2 != 0 && kathete1 != 0)
                 {
                     //Tangens
-                    beta = Calculator.Atan(cosKatheta2 / cosKathetaIndex, false).f;
+                    beta = Calculator.Atan(kathete2 / kathete1, false).f;
                 }
                 #endregion
                 #region Alpha
@@ -349,20 +349,20 @@ class Dreieck
                     //Definition
                     alpha1 = 90 - beta;
                 }
-                if (alpha1 == 0 && cosKathetaIndex != 0 && cIndex != 0)
+                if (alpha1 == 0 && kathete1 != 0 && hypotenuse != 0)
                 {
                     //Sinus
-                    alpha1 = Calculator.Asin(cosKathetaIndex / cIndex, false).f;
+                    alpha1 = Calculator.Asin(kathete1 / hypotenuse, false).f;
                 }
-                if (alpha1 == 0 && cosKatheta2 != 0 && cIndex != 0)
+                if (alpha1 == 0 && kathete2 != 0 && hypotenuse != 0)
                 {
                     //Cosinus
-                    alpha1 = Calculator.Acos(cosKatheta2 / cIndex, false).f;
+                    alpha1 = Calculator.Acos(kathete2 / hypotenuse, false).f;
                 }
-                if (alpha1 == 0 && cosKathetaIndex != 0 && cosKatheta2 != 0)
+                if (alpha1 == 0 && kathete1 != 0 && kathete2 != 0)
                 {
                     //Tangens
-                    alpha1 = Calculator.Atan(cosKathetaIndex / cosKatheta2, false).f;
+                    alpha1 = Calculator.Atan(kathete1 / kathete2, false).f;
                 }
                 #endregion
                 #region Right Angle
@@ -385,34 +385,34 @@ class Dreieck
         }
         #endregion
         #region Recompose Stuff
-        float finalc = 0;
         float finala = 0;
         float finalb = 0;
+        float finalc = 0;
         float finalalpha = 0;
         float finalbeta = 0;
         float finalgamma = 0;
-        switch (tmpIndex)
+        switch (hypotenuseSide)
         {
             case Dreieck.HypotenusenSeite.c:
-                finalc = cosKatheta2;
-                finala = cosKathetaIndex;
-                finalb = cIndex;
+                finala = kathete2;
+                finalb = kathete1;
+                finalc = hypotenuse;
                 finalalpha = beta;
                 finalbeta = alpha1;
                 finalgamma = rightAngle;
                 break;
             case Dreieck.HypotenusenSeite.b:
-                finalc = cosKathetaIndex;
-                finala = cIndex;
-                finalb = cosKatheta2;
+                finala = kathete1;
+                finalb = hypotenuse;
+                finalc = kathete2;
                 finalalpha = alpha1;
                 finalbeta = rightAngle;
                 finalgamma = beta;
                 break;
             case Dreieck.HypotenusenSeite.a:
-                finalc = cIndex;
-                finala = cosKatheta2;
-                finalb = cosKathetaIndex;
+                finala = hypotenuse;
+                finalb = kathete2;
+                finalc = kathete1;
                 finalalpha = rightAngle;
                 finalbeta = beta;
                 finalgamma = alpha1;
@@ -424,9 +424,9 @@ class Dreieck
         {
             #region Assign Values
             #region Length
-            a = finalc,
-            b = finala,
-            c = finalb,
+            a = finala,
+            b = finalb,
+            c = finalc,
             #endregion
             #region Angles
             alpha = finalalpha,
@@ -437,10 +437,10 @@ class Dreieck
             A = A,
             u = u,
             h = h,
-            q = c1,
-            p = c2,
+            q = q,
+            p = p,
             #endregion
-            Hypotenuse = tmpIndex
+            Hypotenuse = hypotenuseSide
             #endregion
         };
     }
