@@ -57,9 +57,9 @@ public class CalculationManager : MonoBehaviour
     private int valueTo;
     public static bool errorInIF;
 
-    private string e = "Error";
-    private double UnitConverterResult1;
-    private double UnitConverterResult2;
+    private string errorText = "Error";
+    private double unitConverterResultLinks;
+    private double unitConverterResultRechts;
 
     [Header("Calculator")]
     public TMP_InputField IF_CalculatorInput;
@@ -140,18 +140,18 @@ public class CalculationManager : MonoBehaviour
         if (toggleDreieck_Hyp_a.isOn) d.Hypotenuse = Dreieck.HypotenusenSeite.a;
         else if (toggleDreieck_Hyp_b.isOn) d.Hypotenuse = Dreieck.HypotenusenSeite.b;
         else if (toggleDreieck_Hyp_c.isOn) d.Hypotenuse = Dreieck.HypotenusenSeite.c;
-        Dreieck Tri = d.CalculateRectangulareTriangle(d);
-        SetText(IF_Dreieck_Seite_a, Tri.a);
-        SetText(IF_Dreieck_Seite_b, Tri.b);
-        SetText(IF_Dreieck_Seite_c, Tri.c);
-        SetText(IF_Dreieck_Alpha, Tri.alpha);
-        SetText(IF_Dreieck_Beta, Tri.beta);
-        SetText(IF_Dreieck_Gamma, Tri.gamma);
-        SetText(IF_Dreieck_Flaeche, Tri.A);
-        SetText(IF_Dreieck_Höhe, Tri.h);
-        SetText(IF_Dreieck_Umfang, Tri.u);
-        SetText(IF_Dreieck_HypAbs_p, Tri.p);
-        SetText(IF_Dreieck_HypAbs_q, Tri.q);
+        Dreieck dreieck = d.CalculateRectangulareTriangle(d);
+        SetText(IF_Dreieck_Seite_a, dreieck.a);
+        SetText(IF_Dreieck_Seite_b, dreieck.b);
+        SetText(IF_Dreieck_Seite_c, dreieck.c);
+        SetText(IF_Dreieck_Alpha, dreieck.alpha);
+        SetText(IF_Dreieck_Beta, dreieck.beta);
+        SetText(IF_Dreieck_Gamma, dreieck.gamma);
+        SetText(IF_Dreieck_Flaeche, dreieck.A);
+        SetText(IF_Dreieck_Höhe, dreieck.h);
+        SetText(IF_Dreieck_Umfang, dreieck.u);
+        SetText(IF_Dreieck_HypAbs_p, dreieck.p);
+        SetText(IF_Dreieck_HypAbs_q, dreieck.q);
     }
 
     public void ClearDreieck()
@@ -256,10 +256,9 @@ public class CalculationManager : MonoBehaviour
         current_unit_type_category = UnitConverter.UnitCategories.Strecke;
         setOptionsList(current_unit_type_category);
         List<TMP_Dropdown.OptionData> drop_cat = new List<TMP_Dropdown.OptionData>();
-        drop_cat.Clear();
         foreach (var category in UnitConverter.UnitCategories_string_array)
         {
-            drop_cat.Add(new TMP_Dropdown.OptionData() { text = category.ToString() });
+            drop_cat.Add(new TMP_Dropdown.OptionData() { text = category });
         }
         drop_Einheiten_Kategorien.ClearOptions();
         drop_Einheiten_Kategorien.AddOptions(drop_cat);
@@ -271,18 +270,18 @@ public class CalculationManager : MonoBehaviour
 
     public void ConvertUnits(bool changedIF, bool forceConvert = false)
     {
-        double Converter_InputVal = 0;
+        double inputValue = 0;
         if (isIFSelected(IF_Einheiten_links) && changedIF || forceConvert)
         {
             errorInIF = false;
             if (IF_Einheiten_links.isFocused)
-                UnitConverterResult1 = GetValue(IF_Einheiten_links).d;
+                unitConverterResultLinks = GetValue(IF_Einheiten_links).d;
 
-            Converter_InputVal = GetValue(IF_Einheiten_links).d;
+            inputValue = GetValue(IF_Einheiten_links).d;
 
-            if (Converter_InputVal == 0 && !errorInIF)
+            if (inputValue == 0 && !errorInIF)
             {
-                UnitConverterResult2 = 0;
+                unitConverterResultRechts = 0;
                 IF_Einheiten_rechts.text = "0";
                 return;
             }
@@ -290,35 +289,35 @@ public class CalculationManager : MonoBehaviour
             switch (current_unit_type_category)
             {
                 case UnitConverter.UnitCategories.Strecke:
-                    UnitConverterResult2 = UnitConverter.WegConverter(Converter_InputVal, (UnitConverter.Weg)valueFrom, (UnitConverter.Weg)valueTo);
+                    unitConverterResultRechts = UnitConverter.WegConverter(inputValue, (UnitConverter.Weg)valueFrom, (UnitConverter.Weg)valueTo);
                     break;
                 case UnitConverter.UnitCategories.Flaeche:
-                    UnitConverterResult2 = UnitConverter.FlaechenConverter(Converter_InputVal, (UnitConverter.Flaeche)valueFrom, (UnitConverter.Flaeche)valueTo);
+                    unitConverterResultRechts = UnitConverter.FlaechenConverter(inputValue, (UnitConverter.Flaeche)valueFrom, (UnitConverter.Flaeche)valueTo);
                     break;
                 case UnitConverter.UnitCategories.Volumen:
-                    UnitConverterResult2 = UnitConverter.VolumenConverter(Converter_InputVal, (UnitConverter.Volumen)valueFrom, (UnitConverter.Volumen)valueTo);
+                    unitConverterResultRechts = UnitConverter.VolumenConverter(inputValue, (UnitConverter.Volumen)valueFrom, (UnitConverter.Volumen)valueTo);
                     break;
                 case UnitConverter.UnitCategories.Geschwindigkeit:
-                    UnitConverterResult2 = UnitConverter.GeschwindigkeitConverter(Converter_InputVal, (UnitConverter.Geschwindigkeit)valueFrom, (UnitConverter.Geschwindigkeit)valueTo);
+                    unitConverterResultRechts = UnitConverter.GeschwindigkeitConverter(inputValue, (UnitConverter.Geschwindigkeit)valueFrom, (UnitConverter.Geschwindigkeit)valueTo);
                     break;
             }
 
             if (errorInIF)
             {
-                IF_Einheiten_rechts.text = e;
+                IF_Einheiten_rechts.text = errorText;
             }
         }
         else if (isIFSelected(IF_Einheiten_rechts) && !changedIF)
         {
             errorInIF = false;
             if (IF_Einheiten_rechts.isFocused)
-                UnitConverterResult2 = GetValue(IF_Einheiten_rechts).d;
+                unitConverterResultRechts = GetValue(IF_Einheiten_rechts).d;
 
-            Converter_InputVal = GetValue(IF_Einheiten_rechts).d;
+            inputValue = GetValue(IF_Einheiten_rechts).d;
 
-            if (Converter_InputVal == 0 && !errorInIF)
+            if (inputValue == 0 && !errorInIF)
             {
-                UnitConverterResult1 = 0;
+                unitConverterResultLinks = 0;
                 IF_Einheiten_links.text = "0";
                 return;
             }
@@ -326,22 +325,22 @@ public class CalculationManager : MonoBehaviour
             switch (current_unit_type_category)
             {
                 case UnitConverter.UnitCategories.Strecke:
-                    UnitConverterResult1 = UnitConverter.WegConverter(Converter_InputVal, (UnitConverter.Weg)valueTo, (UnitConverter.Weg)valueFrom);
+                    unitConverterResultLinks = UnitConverter.WegConverter(inputValue, (UnitConverter.Weg)valueTo, (UnitConverter.Weg)valueFrom);
                     break;
                 case UnitConverter.UnitCategories.Flaeche:
-                    UnitConverterResult1 = UnitConverter.FlaechenConverter(Converter_InputVal, (UnitConverter.Flaeche)valueTo, (UnitConverter.Flaeche)valueFrom);
+                    unitConverterResultLinks = UnitConverter.FlaechenConverter(inputValue, (UnitConverter.Flaeche)valueTo, (UnitConverter.Flaeche)valueFrom);
                     break;
                 case UnitConverter.UnitCategories.Volumen:
-                    UnitConverterResult1 = UnitConverter.VolumenConverter(Converter_InputVal, (UnitConverter.Volumen)valueTo, (UnitConverter.Volumen)valueFrom);
+                    unitConverterResultLinks = UnitConverter.VolumenConverter(inputValue, (UnitConverter.Volumen)valueTo, (UnitConverter.Volumen)valueFrom);
                     break;
                 case UnitConverter.UnitCategories.Geschwindigkeit:
-                    UnitConverterResult1 = UnitConverter.GeschwindigkeitConverter(Converter_InputVal, (UnitConverter.Geschwindigkeit)valueTo, (UnitConverter.Geschwindigkeit)valueFrom);
+                    unitConverterResultLinks = UnitConverter.GeschwindigkeitConverter(inputValue, (UnitConverter.Geschwindigkeit)valueTo, (UnitConverter.Geschwindigkeit)valueFrom);
                     break;
             }
 
             if (errorInIF)
             {
-                IF_Einheiten_links.text = e;
+                IF_Einheiten_links.text = errorText;
             }
         }
         InsertResultIntoIF();
@@ -350,31 +349,30 @@ public class CalculationManager : MonoBehaviour
     private void setOptionsList(UnitConverter.UnitCategories current_unit_category)
     {
         List<TMP_Dropdown.OptionData> drop_einheiten = new List<TMP_Dropdown.OptionData>();
-        drop_einheiten.Clear();
         switch (current_unit_type_category)
         {
             case UnitConverter.UnitCategories.Strecke:
                 foreach (var item in UnitConverter.weg_string_array)
                 {
-                    drop_einheiten.Add(new TMP_Dropdown.OptionData() { text = item.ToString() });
+                    drop_einheiten.Add(new TMP_Dropdown.OptionData() { text = item });
                 }
                 break;
             case UnitConverter.UnitCategories.Flaeche:
                 foreach (var item in UnitConverter.flaeche_string_array)
                 {
-                    drop_einheiten.Add(new TMP_Dropdown.OptionData() { text = item.ToString() });
+                    drop_einheiten.Add(new TMP_Dropdown.OptionData() { text = item });
                 }
                 break;
             case UnitConverter.UnitCategories.Volumen:
                 foreach (var item in UnitConverter.volumen_string_array)
                 {
-                    drop_einheiten.Add(new TMP_Dropdown.OptionData() { text = item.ToString() });
+                    drop_einheiten.Add(new TMP_Dropdown.OptionData() { text = item });
                 }
                 break;
             case UnitConverter.UnitCategories.Geschwindigkeit:
                 foreach (var item in UnitConverter.geschwindigkeit_string_array)
                 {
-                    drop_einheiten.Add(new TMP_Dropdown.OptionData() { text = item.ToString() });
+                    drop_einheiten.Add(new TMP_Dropdown.OptionData() { text = item });
                 }
                 break;
         }
@@ -393,18 +391,12 @@ public class CalculationManager : MonoBehaviour
 
     public void SwapUnits()
     {
-        var res1 = UnitConverterResult2;
-        var res2 = UnitConverterResult1;
-        UnitConverterResult1 = res1;
-        UnitConverterResult2 = res2;
-        string textLinks = Math.Round(UnitConverterResult1, digits).ToString();
-        string textRechts = Math.Round(UnitConverterResult2, digits).ToString();
+        (unitConverterResultLinks, unitConverterResultRechts) = (unitConverterResultRechts, unitConverterResultLinks);
+        string textLinks = Math.Round(unitConverterResultLinks, digits).ToString();
+        string textRechts = Math.Round(unitConverterResultRechts, digits).ToString();
         IF_Einheiten_links.text = textLinks;
         IF_Einheiten_rechts.text = textRechts;
-        int valueRechts = drop_Einheit_rechts.value;
-        int valueLinks = drop_Einheit_links.value;
-        drop_Einheit_links.value = valueRechts;
-        drop_Einheit_rechts.value = valueLinks;
+        (drop_Einheit_links.value, drop_Einheit_rechts.value) = (drop_Einheit_rechts.value, drop_Einheit_links.value);
     }
 
     public void switchUnitTypeCategory(int drop_value)
@@ -452,10 +444,10 @@ public class CalculationManager : MonoBehaviour
             return;
 
         if (!IF_Einheiten_links.isFocused)
-            IF_Einheiten_links.text = Math.Round(UnitConverterResult1, digits).ToString();
+            IF_Einheiten_links.text = Math.Round(unitConverterResultLinks, digits).ToString();
 
         if (!IF_Einheiten_rechts.isFocused)
-            IF_Einheiten_rechts.text = Math.Round(UnitConverterResult2, digits).ToString();
+            IF_Einheiten_rechts.text = Math.Round(unitConverterResultRechts, digits).ToString();
     }
 
     public void MarkGivenValues(string calculation, params TMP_InputField[] IFs)
@@ -507,7 +499,7 @@ public class CalculationManager : MonoBehaviour
 
     void SetText(TMP_InputField IF, float value)
     {
-        IF.text = errorInIF ? e : value.ToString();
+        IF.text = errorInIF ? errorText : value.ToString();
     }
 
     void ClearIF(params TMP_InputField[] IField)
@@ -536,7 +528,7 @@ public class CalculationManager : MonoBehaviour
                 {
                     if (charArrayStr[i] != charArrayLastStr[i])
                     {
-                        if (charArrayStr[i] == Convert.ToChar("(") && IF_CalculatorInput.caretPosition == i)
+                        if (charArrayStr[i] == '(' && IF_CalculatorInput.caretPosition == i)
                         {
                             lastInput = IF_CalculatorInput.text.Insert(i + 1, ")");
                             IF_CalculatorInput.text = IF_CalculatorInput.text.Insert(i + 1, ")");
@@ -594,7 +586,7 @@ public class CalculationManager : MonoBehaviour
                 {
                     if (charArrayStr[i] != charArrayLastStr[i])
                     {
-                        if(charArrayLastStr[i] == Convert.ToChar("(") && charArrayStr[i] == Convert.ToChar(")"))
+                        if(charArrayLastStr[i] == '(' && charArrayStr[i] == ')')
                         {
                             lastInput = IF_CalculatorInput.text.Remove(i, 1);
                             IF_CalculatorInput.text = IF_CalculatorInput.text.Remove(i, 1);
@@ -616,10 +608,10 @@ public class CalculationManager : MonoBehaviour
         errorInIF = false;
         Result result = GetValue(IF_CalculatorInput);
         lastValidCalculatorResult = result.f;
-        Result c = new Result(lastValidCalculatorResult / (float)Math.PI);
-        if (c.i != 0)
+        Result piFactor = new Result(lastValidCalculatorResult / Mathf.PI);
+        if (piFactor.i != 0)
         {
-            float num = lastValidCalculatorResult / (float)Math.PI;
+            float num = lastValidCalculatorResult / Mathf.PI;
             print(num);
 
             if(num > 0) 
