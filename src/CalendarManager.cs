@@ -136,16 +136,16 @@ public class CalendarManager : MonoBehaviour
 
 
         int index = 0;
-        int index2 = 0;
+        int eventsInRow = 0;
         List<string> allEventIds = new List<string>();
 
         foreach (var item in currentEvents.Items)
         {
             if (index == 0)
             {
-                TextMeshProUGUI currentBtn = Instantiate(txt_Date, currentVerticalLayoutGroup.transform);
-                currentBtn.text = Calendar.SetDate(item.Start.Date, item.Start.DateTime);
-                currentBtn.color = AppearanceManager.SetColor(Color.black, Color.white);
+                TextMeshProUGUI dateText = Instantiate(txt_Date, currentVerticalLayoutGroup.transform);
+                dateText.text = Calendar.SetDate(item.Start.Date, item.Start.DateTime);
+                dateText.color = AppearanceManager.SetColor(Color.black, Color.white);
 
                 currentHorizLayoutGroup = Instantiate(horizontalLayout, currentVerticalLayoutGroup.transform);
 
@@ -155,20 +155,20 @@ public class CalendarManager : MonoBehaviour
 
             if (item.Start.Date != latestDate && Calendar.ConvertFromDatetime(item.Start.DateTime) != latestDate)
             {
-                TextMeshProUGUI currentBtn = Instantiate(txt_Date, currentVerticalLayoutGroup.transform);
-                currentBtn.text = Calendar.SetDate(item.Start.Date, item.Start.DateTime);
-                currentBtn.color = AppearanceManager.SetColor(Color.black, Color.white);
+                TextMeshProUGUI dateText = Instantiate(txt_Date, currentVerticalLayoutGroup.transform);
+                dateText.text = Calendar.SetDate(item.Start.Date, item.Start.DateTime);
+                dateText.color = AppearanceManager.SetColor(Color.black, Color.white);
 
                 currentHorizLayoutGroup = Instantiate(horizontalLayout, currentVerticalLayoutGroup.transform);
-                index2 = 0;
+                eventsInRow = 0;
             }
 
 
-            index2++;
-            if (index2 > 3)
+            eventsInRow++;
+            if (eventsInRow > 3)
             {
                 currentHorizLayoutGroup = Instantiate(horizontalLayout, currentVerticalLayoutGroup.transform);
-                index2 = 0;
+                eventsInRow = 0;
             }
 
             if (item.Start.Date == null)
@@ -183,8 +183,8 @@ public class CalendarManager : MonoBehaviour
 
             //Event Button instantiate
 
-            Button currentBtn2 = Instantiate(eventElement, currentHorizLayoutGroup.transform);
-            currentBtn2.image.color = EventColor(item.ColorId);
+            Button eventButton = Instantiate(eventElement, currentHorizLayoutGroup.transform);
+            eventButton.image.color = EventColor(item.ColorId);
 
             bool done = false;
             if (AccountManager.userData.calendarEventsDone.Contains(item.Id))
@@ -193,7 +193,7 @@ public class CalendarManager : MonoBehaviour
             }
 
 
-            var textFields = currentBtn2.GetComponentsInChildren<TextMeshProUGUI>();
+            var textFields = eventButton.GetComponentsInChildren<TextMeshProUGUI>();
             if (item.Description == null)
                 item.Description = "";
             foreach (var text in textFields)
@@ -220,7 +220,7 @@ public class CalendarManager : MonoBehaviour
                 }
                 if (done)
                 {
-                    currentBtn2.image.color  = new Color(EventColor(item.ColorId).r, EventColor(item.ColorId).g, 
+                    eventButton.image.color  = new Color(EventColor(item.ColorId).r, EventColor(item.ColorId).g, 
                         EventColor(item.ColorId).b, 0.5f);
 
                     text.color = AppearanceManager.SetColor(new Color(0f, 0f, 0f, 0.5f), new Color(1f, 1f, 1f, 0.5f));                   
@@ -233,10 +233,10 @@ public class CalendarManager : MonoBehaviour
                 item.Creator, item.Created, item.HtmlLink, item.Location);
 
 
-            CalendarEvent ev = currentBtn2.gameObject.AddComponent<CalendarEvent>();
+            CalendarEvent ev = eventButton.gameObject.AddComponent<CalendarEvent>();
             ev.eventData = calendarEvent;
 
-            currentBtn2.GetComponent<Button>().onClick.AddListener(() =>
+            eventButton.onClick.AddListener(() =>
             {
                 OpenEventInformation(Calendar.ConvertToEventData(ev));
             });
@@ -247,10 +247,10 @@ public class CalendarManager : MonoBehaviour
         }
 
         List<string> expiredIds = new List<string>();
-        foreach (var dones in AccountManager.userData.calendarEventsDone)
+        foreach (var doneId in AccountManager.userData.calendarEventsDone)
         {
-            if (!allEventIds.Contains(dones))
-                expiredIds.Add(dones);
+            if (!allEventIds.Contains(doneId))
+                expiredIds.Add(doneId);
         }
         AccountManager.userData.calendarEventsDone.RemoveAll(x => expiredIds.Contains(x));
         AccountManager.UserData.Save();
@@ -567,7 +567,7 @@ public class CalendarManager : MonoBehaviour
 
     private string[] OptionalSubjects()
     {
-        string[] strings =
+        return new[]
         {
             "Russisch",
             "Latein",
@@ -578,7 +578,6 @@ public class CalendarManager : MonoBehaviour
             "Informatik"
 
         };
-        return strings;
     }
 
     private void SetSummary()
@@ -725,7 +724,7 @@ public class CalendarManager : MonoBehaviour
         }
 
 
-        txt_btSaveCreateEvent.text = (mode == 1) ? LanguageManager.SetText("Speichern", "Save") : LanguageManager.SetText("Erstellen", "Create"); ;
+        txt_btSaveCreateEvent.text = (mode == 1) ? LanguageManager.SetText("Speichern", "Save") : LanguageManager.SetText("Erstellen", "Create");
     }
 
     public async Task ModifyEvent(int mode)
@@ -972,14 +971,11 @@ public class CalendarManager : MonoBehaviour
         public static CalendarService GetService()
         {
 
-            CalendarService service = new CalendarService(new BaseClientService.Initializer()
+            return new CalendarService(new BaseClientService.Initializer()
             {
                 HttpClientInitializer = credential,
                 ApplicationName = ApplicationName,
             });
-
-
-            return service;
         }
 
         public static async Task<ExceptionHandledData> CreateEvent(EventData evData)
@@ -1018,7 +1014,7 @@ public class CalendarManager : MonoBehaviour
 
                 var request = service.Events.Insert(newEvent, calendarId);
 
-                var response = request.Execute();
+                request.Execute();
 
 
                 return new ExceptionHandledData();
@@ -1078,7 +1074,7 @@ public class CalendarManager : MonoBehaviour
                     Location = evData.discordLink
                 };
                 var request = service.Events.Update(newEvent, calendarId, evData.id);
-                var response = request.Execute();
+                request.Execute();
 
                 return new ExceptionHandledData();
             }
@@ -1107,7 +1103,7 @@ public class CalendarManager : MonoBehaviour
                 var service = GetService();
 
                 var request = service.Events.Delete(calendarId, evData.id);
-                var response = request.Execute();
+                request.Execute();
 
                 return new ExceptionHandledData();
             }
@@ -1177,7 +1173,7 @@ public class CalendarManager : MonoBehaviour
                 });
 
                 // Define parameters of request.
-                EventsResource.ListRequest request = service.Events.List("YOUR_CALENDAR_ID@group.calendar.google.com");
+                EventsResource.ListRequest request = service.Events.List(calendarId);
 
                 request.TimeMin = DateTime.Now;
                 request.TimeMax = DateTime.Today.AddDays(30);
@@ -1250,7 +1246,7 @@ public class CalendarManager : MonoBehaviour
 
         public static DateTime ConvertToDateTime(string date)
         {
-            var datetime = date.Split(Convert.ToChar("-"));
+            var datetime = date.Split('-');
             return new DateTime(int.Parse(datetime[0]), int.Parse(datetime[1]), int.Parse(datetime[2]));
         }
         public static string ConvertToTime(DateTime dateTime)
