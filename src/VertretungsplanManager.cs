@@ -109,11 +109,11 @@ public class VertretungsplanManager : MonoBehaviour
             Destroy(ScrollView_Vertretungsplan.GetComponentInChildren<VerticalLayoutGroup>().gameObject);
         }
 
-        GameObject ScrollePlan = Instantiate(scrollviewLayoutGroupPrefab_vertretungsplan.gameObject, ScrollView_Vertretungsplan.transform);
+        GameObject planContent = Instantiate(scrollviewLayoutGroupPrefab_vertretungsplan.gameObject, ScrollView_Vertretungsplan.transform);
 
         // The new copy becomes the scroll view's content, so scrolling follows the rows added
         // below.
-        ScrollView_Vertretungsplan.content=ScrollePlan.GetComponent<RectTransform>();
+        ScrollView_Vertretungsplan.content=planContent.GetComponent<RectTransform>();
 
         #region XML read
         //XML auslesen
@@ -153,11 +153,11 @@ public class VertretungsplanManager : MonoBehaviour
 
         // Any download failure shows the error screen and ends before the flag is set, leaving the
         // freshly emptied list on screen.
-        using(WebClient websClient = new WebClient())
+        using(WebClient webClient = new WebClient())
         {
             try
             {
-                await websClient.DownloadFileTaskAsync(url, path);
+                await webClient.DownloadFileTaskAsync(url, path);
                 connectionErrorScreen.SetActive(false);
                 txt_loading.SetActive(false);
             }
@@ -192,43 +192,43 @@ public class VertretungsplanManager : MonoBehaviour
         {
             if (node.Name == "kopf")
             {
-                foreach (XmlNode node2 in node.ChildNodes)
+                foreach (XmlNode kopfNode in node.ChildNodes)
                 {
-                    if (node2.Name == "titel")
+                    if (kopfNode.Name == "titel")
                     {
                         // With no class requested the plain title is shown; otherwise the class is
                         // put in front of it, so class 7b gives "7b - " followed by the title.
                         if (requestedKlasse == "")
-                            txt_VetretungsplanSpecification.text = node2.InnerText;
+                            txt_VetretungsplanSpecification.text = kopfNode.InnerText;
                         else
-                            txt_VetretungsplanSpecification.text = requestedKlasse + " - " + node2.InnerText;
+                            txt_VetretungsplanSpecification.text = requestedKlasse + " - " + kopfNode.InnerText;
                     }
                 }
             }
             if (node.Name == "haupt")
             {
-                foreach (XmlNode node1 in node.ChildNodes)
+                foreach (XmlNode eintrag in node.ChildNodes)
                 {
                     // The first child of each entry holds the class, and the test is a substring
                     // match, so an empty requestedKlasse matches every entry. Children 0 to 5 are
                     // then read by position.
-                    if (node1.ChildNodes.Item(0).InnerText.Contains(requestedKlasse))
+                    if (eintrag.ChildNodes.Item(0).InnerText.Contains(requestedKlasse))
                     {
                         // The Änderungen heading is added only once, before the first matching
                         // row.
                         if(counter == 0)
                         {
-                            TextMeshProUGUI subtitle = Instantiate(txt_vertretungsplan_subtitle, ScrollePlan.transform);//subtitle "Änderungen"
+                            TextMeshProUGUI subtitle = Instantiate(txt_vertretungsplan_subtitle, planContent.transform);//subtitle "Änderungen"
                             subtitle.text = "Änderungen";
                             subtitle.color = AppearanceManager.SetColor(Color.black, Color.white);
                         }
 
-                        klasse = node1.ChildNodes.Item(0).InnerText;
-                        stunde = node1.ChildNodes.Item(1).InnerText;
-                        fach = node1.ChildNodes.Item(2).InnerText;
-                        lehrer = node1.ChildNodes.Item(3).InnerText;
-                        raum = node1.ChildNodes.Item(4).InnerText;
-                        infobox = node1.ChildNodes.Item(5).InnerText;
+                        klasse = eintrag.ChildNodes.Item(0).InnerText;
+                        stunde = eintrag.ChildNodes.Item(1).InnerText;
+                        fach = eintrag.ChildNodes.Item(2).InnerText;
+                        lehrer = eintrag.ChildNodes.Item(3).InnerText;
+                        raum = eintrag.ChildNodes.Item(4).InnerText;
+                        infobox = eintrag.ChildNodes.Item(5).InnerText;
                         
                         // Empty cells show four dashes so the row keeps its layout; the class and
                         // info cells may stay empty.
@@ -244,7 +244,7 @@ public class VertretungsplanManager : MonoBehaviour
                         // Each text in the prefab copy is filled according to its object name,
                         // using a case-insensitive substring match. Every check runs, so a name
                         // that contains two keys ends up with the later value.
-                        TMP_Text[] texts = Instantiate(field_Änderungen, ScrollePlan.transform, false).GetComponentsInChildren<TMP_Text>();
+                        TMP_Text[] texts = Instantiate(field_Änderungen, planContent.transform, false).GetComponentsInChildren<TMP_Text>();
                         foreach (TMP_Text element in texts)
                         {
                             if (element.gameObject.name.ToLower().Contains("klasse"))
@@ -280,29 +280,29 @@ public class VertretungsplanManager : MonoBehaviour
                 // is added to the list.
                 if (counter == 0)
                 {
-                    TextMeshProUGUI keineStundenausfälle = Instantiate(txt_vertretungsplan_keineänderungen, ScrollePlan.transform);
+                    TextMeshProUGUI keineStundenausfälle = Instantiate(txt_vertretungsplan_keineänderungen, planContent.transform);
                     keineStundenausfälle.color = AppearanceManager.SetColor(Color.black, Color.white);
                 }
             }
-            // t starts empty for every root node, so only the children of fuss are collected into
-            // it, one line each.
-            string t = string.Empty;
+            // fussText starts empty for every root node, so only the children of fuss are collected
+            // into it, one line each.
+            string fussText = string.Empty;
             if (node.Name == "fuss")
             {
-                foreach (XmlNode node1 in node.ChildNodes)
+                foreach (XmlNode zeile in node.ChildNodes)
                 {
-                    t = t + node1.InnerText + "\n";
+                    fussText = fussText + zeile.InnerText + "\n";
                 }
                 // The heading and the footer appear whenever fuss has any child, because even an
-                // empty child adds a newline and so makes t non-empty.
-                if (t != string.Empty)
+                // empty child adds a newline and so makes fussText non-empty.
+                if (fussText != string.Empty)
                 {
-                    TextMeshProUGUI subtitle = Instantiate(txt_vertretungsplan_subtitle, ScrollePlan.transform);
+                    TextMeshProUGUI subtitle = Instantiate(txt_vertretungsplan_subtitle, planContent.transform);
                     subtitle.text = "Zusätzliche Informationen";
                     subtitle.color = AppearanceManager.SetColor(Color.black, Color.white);
 
-                    TextMeshProUGUI footer = Instantiate(txt_vertretungsplan_informationen, ScrollePlan.transform);
-                    footer.text = t;
+                    TextMeshProUGUI footer = Instantiate(txt_vertretungsplan_informationen, planContent.transform);
+                    footer.text = fussText;
                     footer.color = AppearanceManager.SetColor(Color.black, Color.white);
 
                 }
@@ -331,7 +331,7 @@ public class VertretungsplanManager : MonoBehaviour
     /// </summary>
     public void OpenVertretungsplanInWebMethod(Wochentage wochentag = Wochentage.morgen)
     {
-        string wochentag_pdf = null;
+        string wochentag_xml = null;
         var longDaysToShortDays = new Dictionary<string, string> {
             { "Mon","Mo" },
             { "Tue","Di" },
@@ -344,18 +344,18 @@ public class VertretungsplanManager : MonoBehaviour
 
         if (wochentag != Wochentage.morgen) //take the selected day
         {
-            wochentag_pdf = char.ToUpper(wochentag.ToString()[0]) + wochentag.ToString().Substring(1, 1);
+            wochentag_xml = char.ToUpper(wochentag.ToString()[0]) + wochentag.ToString().Substring(1, 1);
         }
         else //or tomorrow
         {
-            wochentag_pdf = longDaysToShortDays[DateTime.Today.AddDays(1).DayOfWeek.ToString().Remove(3)];
+            wochentag_xml = longDaysToShortDays[DateTime.Today.AddDays(1).DayOfWeek.ToString().Remove(3)];
         }
 
-        if (wochentag_pdf == "Sa" || wochentag_pdf == "So") // if the day is now sunday or saturday the other days are not valid to get the vertretungsplan, then we take monday
+        if (wochentag_xml == "Sa" || wochentag_xml == "So") // if the day is now sunday or saturday the other days are not valid to get the vertretungsplan, then we take monday
         {
-            wochentag_pdf = "Mo";
+            wochentag_xml = "Mo";
         }
 
-        System.Diagnostics.Process.Start(vertretungsplanUrl + "p" + wochentag_pdf + ".xml");
+        System.Diagnostics.Process.Start(vertretungsplanUrl + "p" + wochentag_xml + ".xml");
     }
 }
