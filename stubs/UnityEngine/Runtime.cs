@@ -118,7 +118,6 @@ namespace UnityEngine
     }
 
     public class SerializeField : Attribute { }
-    public class HideInInspector : Attribute { }
 }
 
 namespace UnityEngine.Windows
