@@ -246,8 +246,8 @@ public class MainManager : MonoBehaviour
                     //Version Übeprüfung runtergeladen
                     string latestVersion = await client.DownloadStringTaskAsync(updateVersionUrl);
 
-                    string[] currentversion = (Application.version).Split(Convert.ToChar("."));
-                    string[] externalVersion = latestVersion.Split(Convert.ToChar("."));
+                    string[] currentversion = Application.version.Split('.');
+                    string[] externalVersion = latestVersion.Split('.');
                     if (!IsNumericVersion(externalVersion)) throw new FormatException("Invalid version format");
 
                     for (int i = 0; i < currentversion.Length; i++)

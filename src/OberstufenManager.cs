@@ -628,7 +628,7 @@ public class OberstufenManager : MonoBehaviour
             is_physik_as_gk = false;
         }
 
-        var belegplan = new Belegplan((Belegplan.LK1) lk1, (Belegplan.LK2) lk2, musik_kunst, is_info, is_grw, is_geo,
+        new Belegplan((Belegplan.LK1) lk1, (Belegplan.LK2) lk2, musik_kunst, is_info, is_grw, is_geo,
             is_astro, is_chemie, is_physik_as_gk, is_bio_as_gk, is_fremdsprache, bisherige_fremdsprache, profil);
         screen_schaubild_ende.SetActive(true);
     }
@@ -639,15 +639,15 @@ public class OberstufenManager : MonoBehaviour
         bt2.interactable = true;
     }
 
-    private void SelectButton(Button bt1, bool isActive)
+    private void SelectButton(Button button, bool isActive)
     {
-        var images = bt1.GetComponentsInChildren<Image>();
+        var images = button.GetComponentsInChildren<Image>();
 
-        foreach (var v in images)
+        foreach (var image in images)
         {
-            if (v.name.Equals("img"))
+            if (image.name.Equals("img"))
             {
-                v.enabled = isActive;
+                image.enabled = isActive;
             }
         }
     }

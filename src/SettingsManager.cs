@@ -329,7 +329,7 @@ public class SettingsManager : MonoBehaviour
             StopCoroutine(waitForEnter);
         }
         waitForEnter = StartCoroutine(WaitForEnter());
-        txt_Error.text = LanguageManager.SetText(string.Empty, string.Empty);
+        txt_Error.text = string.Empty;
         txt_Success.enabled = false;
 
         // The > comparison uses the enum's declared order, so a higher level has a larger value.

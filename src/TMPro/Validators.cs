@@ -18,7 +18,7 @@ namespace TMPro
         public override char Validate(ref string text, ref int pos, char ch)
         {
             Debug.Log("Trying to validate...");
-            if (ch < 48 || ch > 57)
+            if (ch < '0' || ch > '9')
                 return '\0';
 
             // Every case from 0 up to length runs, but only the case equal to the current length
@@ -130,7 +130,7 @@ namespace TMPro
         /// </summary>
         public override char Validate(ref string text, ref int pos, char ch)
         {
-            if (ch < 48 || ch > 57)
+            if (ch < '0' || ch > '9')
                 return '\0';
 
             text += ch;
